@@ -44,7 +44,7 @@ namespace ZalnoVex.Xva.UI
             // height.
             ZalnoVex.Xva.UI.Source.Report.ImageExportHelper.StoreImage(Path.Combine(reportpath, "centerline_wall_motion.png"),
                 m_Session, FrontalEdImage, new Size(FrontalEdImageWidth, FrontalEdImageHeight),
-                ProjectionType.Frontal, VentricleResultPage.Centerline, MeasData);
+                ProjectionType.FrontalEd, VentricleResultPage.Centerline, MeasData);
         }
 
         /// <summary>

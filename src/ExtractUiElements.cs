@@ -54,7 +54,7 @@ namespace ZalnoVex.Xva.UI
             var data = isLva ? (VentricleContourData)((Lva.Integration.LvaSession)session).ContourData : ((Rva.Integration.RvaSession)session).ContourData;
             switch (resultPage)
             {
-                case VentricleResultPage.Information:
+                case VentricleResultPage.ImageInfo:
                     // Information and centerline overlays need a frame for this projection; with
                     // none the result stays empty.
                     if (session.GetFrame(type) != null)
@@ -75,7 +75,7 @@ namespace ZalnoVex.Xva.UI
                         throw new ArgumentNullException("session");
                     AddRegionalWallMotionData(((Lva.Integration.LvaSession)session).ContourData, elements);
                     break;
-                case VentricleResultPage.Radial:
+                case VentricleResultPage.RadialMotion:
                     if (!isLva)
                         throw new ArgumentNullException("session");
                     AddRadialWallMotionData(((Lva.Integration.LvaSession)session).ContourData, elements);

@@ -60,22 +60,22 @@ namespace ZalnoVex.Xva.UI
             ImageExportHelper.StoreImage(
                 System.IO.Path.Combine(imagePath, "rao_frontal_ed.png"),
                 m_Session, this.m_RaoPartialResult.EdImage, new Size(this.m_RaoPartialResult.EdImageWidth, this.m_RaoPartialResult.EdImageHeight),
-                ProjectionType.RaoFrontalEd, VentricleResultPage.ImageInfo, this.MeasData);
+                ProjectionType.FrontalEd, VentricleResultPage.ImageInfo, this.MeasData);
 
             ImageExportHelper.StoreImage(
                System.IO.Path.Combine(imagePath, "rao_frontal_es.png"),
                m_Session, this.m_RaoPartialResult.EsImage, new Size(this.m_RaoPartialResult.EsImageWidth, this.m_RaoPartialResult.EsImageHeight),
-               ProjectionType.RaoFrontalEs, VentricleResultPage.ImageInfo, this.MeasData);
+               ProjectionType.FrontalEs, VentricleResultPage.ImageInfo, this.MeasData);
 
             ImageExportHelper.StoreImage(
                 System.IO.Path.Combine(imagePath, "lao_lateral_ed.png"),
                 m_Session, this.m_LaoPartialResult.EdImage, new Size(this.m_LaoPartialResult.EdImageWidth, this.m_LaoPartialResult.EdImageHeight),
-                ProjectionType.LaoLateralEd, VentricleResultPage.ImageInfo, this.MeasData);
+                ProjectionType.LateralEd, VentricleResultPage.ImageInfo, this.MeasData);
 
             ImageExportHelper.StoreImage(
                 System.IO.Path.Combine(imagePath, "lao_lateral_es.png"),
                 m_Session, this.m_LaoPartialResult.EsImage, new Size(this.m_LaoPartialResult.EsImageWidth, this.m_LaoPartialResult.EsImageHeight),
-                ProjectionType.LaoLateralEs, VentricleResultPage.ImageInfo, this.MeasData);
+                ProjectionType.LateralEs, VentricleResultPage.ImageInfo, this.MeasData);
         }
 
         /// <summary>

@@ -40,7 +40,7 @@ namespace ZalnoVex.Xva.UI
             ImageExportHelper.StoreImage(
                 System.IO.Path.Combine(imagePath, "radial_wall_motion.png"),
                 m_Session, this.FrontalEdImage, new Size(this.FrontalEdImageWidth, this.FrontalEdImageHeight),
-                ProjectionType.RaoFrontalEd, VentricleResultPage.RadialMotion, this.MeasData);
+                ProjectionType.FrontalEd, VentricleResultPage.RadialMotion, this.MeasData);
         }
 
         /// <summary>

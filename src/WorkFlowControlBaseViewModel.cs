@@ -76,19 +76,19 @@ namespace ZalnoVex.Xva.UI
         {
             switch (type)
             {
-                case ProjectionType.FrontalED:
+                case ProjectionType.FrontalEd:
                     IsFrontalEDContourAvailable = value;
                     break;
 
-                case ProjectionType.FrontalES:
+                case ProjectionType.FrontalEs:
                     IsFrontalESContourAvailable = value;
                     break;
 
-                case ProjectionType.LateralED:
+                case ProjectionType.LateralEd:
                     IsLateralEDContourAvailable = value;
                     break;
 
-                case ProjectionType.LateralES:
+                case ProjectionType.LateralEs:
                     IsLateralESContourAvailable = value;
                     break;
             }
@@ -101,16 +101,16 @@ namespace ZalnoVex.Xva.UI
         {
             switch (type)
             {
-                case ProjectionType.FrontalED:
+                case ProjectionType.FrontalEd:
                     return IsFrontalEDContourAvailable;
 
-                case ProjectionType.FrontalES:
+                case ProjectionType.FrontalEs:
                     return IsFrontalESContourAvailable;
 
-                case ProjectionType.LateralED:
+                case ProjectionType.LateralEd:
                     return IsLateralEDContourAvailable;
 
-                case ProjectionType.LateralES:
+                case ProjectionType.LateralEs:
                     return IsLateralESContourAvailable;
             }
 

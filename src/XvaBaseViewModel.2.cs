@@ -150,7 +150,7 @@ namespace ZalnoVex.Xva.UI {
 			// Only the orientation of frame 0 of each set is checked. An empty sequence gives
 			// false.
 			return imageSets.Select(set => GetOrientation(0, set, false)).Any(imageSetOrientation =>
-				imageSetOrientation == ImageSetOrientation.FrontalAp || imageSetOrientation == ImageSetOrientation.FrontalPa);
+				imageSetOrientation == ImageSetOrientation.Frontal);
 		}
 
 		private void RegisterObserverToAdministrativeData() {

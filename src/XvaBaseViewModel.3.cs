@@ -57,7 +57,7 @@ namespace ZalnoVex.Xva.UI
             // the report as it is. Each result uses both the ED and ES sets of the same angle with
             // that angle's accepted calibration.
             var imageSetOrientation = GetOrientation(type);
-            if (imageSetOrientation == ImageSetOrientation.RAO)
+            if (imageSetOrientation == ImageSetOrientation.Frontal)
             {   //RAO
                 ZalnoVex.AnalysisApplication.Common.Calibration acceptedCalibration =
                     WorkFlowControl.FrontalCalibrationViewModel.CalStateInfo.AcceptedCalibration;
@@ -69,7 +69,7 @@ namespace ZalnoVex.Xva.UI
                                                    GetImageSetData(ProjectionType.FrontalEs),
                                                    acceptedCalibration);
             }
-            else if (imageSetOrientation == ImageSetOrientation.LAO)
+            else if (imageSetOrientation == ImageSetOrientation.Lateral)
             {   //LAO
                 ZalnoVex.AnalysisApplication.Common.Calibration acceptedCalibration =
                     WorkFlowControl.LateralCalibrationViewModel.CalStateInfo.AcceptedCalibration;

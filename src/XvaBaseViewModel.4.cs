@@ -34,12 +34,12 @@ namespace ZalnoVex.Xva.UI
         private void RefreshContextMenu(ImageSetOrientation orientation)
         {
             // Any orientation that is neither frontal nor lateral refreshes all four projections.
-            if (orientation == ImageSetOrientation.FRONTAL)
+            if (orientation == ImageSetOrientation.Frontal)
             {
                 RefreshContextMenu(ProjectionType.FrontalEd);
                 RefreshContextMenu(ProjectionType.FrontalEs);
             }
-            else if (orientation == ImageSetOrientation.LATERAL)
+            else if (orientation == ImageSetOrientation.Lateral)
             {
                 RefreshContextMenu(ProjectionType.LateralEd);
                 RefreshContextMenu(ProjectionType.LateralEs);
@@ -57,10 +57,10 @@ namespace ZalnoVex.Xva.UI
         /// Refreshes the context menu for the given projection (FrontalEd, FrontalEs, LateralEd or LateralEs)
         /// </summary>
         /// <param name='type'>Projection type of the define edit to refresh the context menu of</param>
-        private void RefreshContextMenu(ProjectionType type = ProjectionType.None)
+        private void RefreshContextMenu(ProjectionType type = ProjectionType.Unknown)
         {
             // None, which is also the default, refreshes all four projections.
-            if (type == ProjectionType.None)
+            if (type == ProjectionType.Unknown)
             {
                 RefreshContextMenu(ProjectionType.FrontalEd);
                 RefreshContextMenu(ProjectionType.FrontalEs);
@@ -98,7 +98,7 @@ namespace ZalnoVex.Xva.UI
 
             // Any orientation other than frontal is treated as lateral when choosing which
             // recalibration flag applies.
-            bool isInRecalibrationMode = GetOrientation(projection) == ImageSetOrientation.FRONTAL
+            bool isInRecalibrationMode = GetOrientation(projection) == ImageSetOrientation.Frontal
                                              ? IsFrontalInRecalibrateMode
                                              : IsLateralInRecalibrateMode;
 
@@ -106,7 +106,7 @@ namespace ZalnoVex.Xva.UI
             // Smoothing needs the contour frame, no recalibration, and a Bayesian network or
             // spline detection.
             bool smoothEnabled = !isInRecalibrationMode && isContourFrame &&
-                                 (m_DetectionTypes[projection] == VentricleDetectionType.BayesianNetwork ||
+                                 (m_DetectionTypes[projection] == VentricleDetectionType.Auto ||
                                   m_DetectionTypes[projection] == VentricleDetectionType.Spline);
 
             XRayViewportViewModel otherPhase = GetViewport(GetOtherPhaseInSamePlane(projection));
@@ -133,7 +133,7 @@ namespace ZalnoVex.Xva.UI
             SetMenuEnabled(projection,
                            optimizeContour,
                            !isInRecalibrationMode && isContourFrame &&
-                           !m_IsLva && m_DetectionTypes[projection] == VentricleDetectionType.BayesianNetwork &&
+                           !m_IsLva && m_DetectionTypes[projection] == VentricleDetectionType.Auto &&
                            !viewportIsLoopButtonPressed,
                            Visibility.Visible);
 
@@ -396,7 +396,7 @@ namespace ZalnoVex.Xva.UI
 
             AnalysisApplication.ImageSet.IImageSet imageSet = sets.FirstOrDefault();
 
-            if (GetProjectionType(e.Viewport) == ProjectionType.None || imageSet == null)
+            if (GetProjectionType(e.Viewport) == ProjectionType.Unknown || imageSet == null)
             {
                 return;
             }
@@ -416,7 +416,7 @@ namespace ZalnoVex.Xva.UI
 
             // A single set goes to the viewport it was dropped on. With several sets the
             // projection stays None, so SetImages decides where each set goes.
-            ProjectionType projection = ProjectionType.None;
+            ProjectionType projection = ProjectionType.Unknown;
             if (sets.Count == 1)
             {
                 projection = GetProjectionType(e.Viewport);

@@ -60,13 +60,13 @@ namespace ZalnoVex.Xva.UI
             // Only a change to selected triggers selection handling; deselection is ignored.
             if (eventArgs.PropertyName == "IsSelected" && vp.IsSelected)
             {
-                ViewportSelected(ProjectionType.FrontalED);
+                ViewportSelected(ProjectionType.FrontalEd);
             }
 
             // Property handling needs the define-edit, which may not be attached yet.
             if (VentricleImageAreaControl.FrontalEDViewportDefineEdit == null) return;
 
-            ViewportPropertyChanged(vp, VentricleImageAreaControl.FrontalEDViewportDefineEdit, eventArgs, ProjectionType.FrontalED, m_FrontalEdFrameWithContour);
+            ViewportPropertyChanged(vp, VentricleImageAreaControl.FrontalEDViewportDefineEdit, eventArgs, ProjectionType.FrontalEd, m_FrontalEdFrameWithContour);
         }
 
         private void FrontalESVentricleViewportOnPropertyChangedEventHandler(object sender, PropertyChangedEventArgs eventArgs)
@@ -76,12 +76,12 @@ namespace ZalnoVex.Xva.UI
 
             if (eventArgs.PropertyName == "IsSelected" && vp.IsSelected)
             {
-                ViewportSelected(ProjectionType.FrontalES);
+                ViewportSelected(ProjectionType.FrontalEs);
             }
 
             if (VentricleImageAreaControl.FrontalESViewportDefineEdit == null) return;
 
-            ViewportPropertyChanged(vp, VentricleImageAreaControl.FrontalESViewportDefineEdit, eventArgs, ProjectionType.FrontalES, m_FrontalEsFrameWithContour);
+            ViewportPropertyChanged(vp, VentricleImageAreaControl.FrontalESViewportDefineEdit, eventArgs, ProjectionType.FrontalEs, m_FrontalEsFrameWithContour);
         }
 
         private void LateralEDVentricleViewportOnPropertyChangedEventHandler(object sender, PropertyChangedEventArgs eventArgs)
@@ -91,13 +91,13 @@ namespace ZalnoVex.Xva.UI
 
             if (eventArgs.PropertyName == "IsSelected" && vp.IsSelected)
             {
-                ViewportSelected(ProjectionType.LateralED);
+                ViewportSelected(ProjectionType.LateralEd);
             }
 
 
             if (VentricleImageAreaControl.LateralEDViewportDefineEdit == null) return;
 
-            ViewportPropertyChanged(vp, VentricleImageAreaControl.LateralEDViewportDefineEdit, eventArgs, ProjectionType.LateralED, m_LateralEdFrameWithContour);
+            ViewportPropertyChanged(vp, VentricleImageAreaControl.LateralEDViewportDefineEdit, eventArgs, ProjectionType.LateralEd, m_LateralEdFrameWithContour);
         }
 
         private void LateralESVentricleViewportOnPropertyChangedEventHandler(object sender, PropertyChangedEventArgs eventArgs)
@@ -107,38 +107,38 @@ namespace ZalnoVex.Xva.UI
 
             if (eventArgs.PropertyName == "IsSelected" && vp.IsSelected)
             {
-                ViewportSelected(ProjectionType.LateralES);
+                ViewportSelected(ProjectionType.LateralEs);
             }
 
             if (VentricleImageAreaControl.LateralESViewportDefineEdit == null) return;
 
-            ViewportPropertyChanged(vp, VentricleImageAreaControl.LateralESViewportDefineEdit, eventArgs, ProjectionType.LateralES, m_LateralEsFrameWithContour);
+            ViewportPropertyChanged(vp, VentricleImageAreaControl.LateralESViewportDefineEdit, eventArgs, ProjectionType.LateralEs, m_LateralEsFrameWithContour);
         }
 
         private void FrontalEDVentricleViewingViewModelOnViewportAddedEventHandler(ViewportViewModel viewport)
         {
-            ViewModelViewportAdded(ProjectionType.FrontalED);
+            ViewModelViewportAdded(ProjectionType.FrontalEd);
         }
 
         private void FrontalESVentricleViewingViewModelOnViewportAddedEventHandler(ViewportViewModel viewport)
         {
-            ViewModelViewportAdded(ProjectionType.FrontalES);
+            ViewModelViewportAdded(ProjectionType.FrontalEs);
         }
 
         private void LateralEDVentricleViewingViewModelOnViewportAddedEventHandler(ViewportViewModel viewport)
         {
-            ViewModelViewportAdded(ProjectionType.LateralED);
+            ViewModelViewportAdded(ProjectionType.LateralEd);
         }
 
         private void LateralESVentricleViewingViewModelOnViewportAddedEventHandler(ViewportViewModel viewport)
         {
-            ViewModelViewportAdded(ProjectionType.LateralES);
+            ViewModelViewportAdded(ProjectionType.LateralEs);
         }
 
         private void ViewModelViewportAdded(ProjectionType type)
         {
             // None maps to no viewport, so nothing is set up.
-            if (type == ProjectionType.None)
+            if (type == ProjectionType.Unknown)
             {
                 return;
             }
@@ -181,7 +181,7 @@ namespace ZalnoVex.Xva.UI
                 viewport.FullScreenButtonVisibility = Visibility.Visible;
                 var frontalProjection = GetOrientation(type) == ImageSetOrientation.Frontal;
                 // The default projection is the ED phase of the plane the viewport belongs to.
-                var defaultProye = frontalProjection ? type == ProjectionType.FrontalED : type == ProjectionType.LateralED;
+                var defaultProye = frontalProjection ? type == ProjectionType.FrontalEd : type == ProjectionType.LateralEd;
                 var exm = BaseAnalysisModule.GetExamination(this);
                 // Paste is enabled only while the clipboard holds something for this examination.
                 if (exm != null && !ClipboardManager.IsEmpty(exm.Examination.ExaminationId))
@@ -300,22 +300,22 @@ namespace ZalnoVex.Xva.UI
 
         private void FrontalEDViewportAttachedEventHandler(object sender, ViewportAttachedEventArgs eventArgs)
         {
-            ViewportDefineEditOnViewportAttached(ProjectionType.FrontalED, sender);
+            ViewportDefineEditOnViewportAttached(ProjectionType.FrontalEd, sender);
         }
 
         private void FrontalESViewportAttachedEventHandler(object sender, ViewportAttachedEventArgs eventArgs)
         {
-            ViewportDefineEditOnViewportAttached(ProjectionType.FrontalES, sender);
+            ViewportDefineEditOnViewportAttached(ProjectionType.FrontalEs, sender);
         }
 
         private void LateralEDViewportDefineEditOnViewportAttached(object sender, ViewportAttachedEventArgs viewportAttachedEventArgs)
         {
-            ViewportDefineEditOnViewportAttached(ProjectionType.LateralED, sender);
+            ViewportDefineEditOnViewportAttached(ProjectionType.LateralEd, sender);
         }
 
         private void LateralESViewportDefineEditOnViewportAttached(object sender, ViewportAttachedEventArgs viewportAttachedEventArgs)
         {
-            ViewportDefineEditOnViewportAttached(ProjectionType.LateralES, sender);
+            ViewportDefineEditOnViewportAttached(ProjectionType.LateralEs, sender);
         }
 
         private void ViewportDefineEditOnViewportAttached(ProjectionType type, object sender)
@@ -327,7 +327,7 @@ namespace ZalnoVex.Xva.UI
             defineEdit.RedrawObjects();
             // Result pages are rebound only when the frontal ED viewport attaches, because they
             // always show the frontal ED image set.
-            if (type == ProjectionType.FrontalED)
+            if (type == ProjectionType.FrontalEd)
             {
                 UpdateResultPagesImageSet();
             }
@@ -507,13 +507,13 @@ namespace ZalnoVex.Xva.UI
                     // is redetected against this frame.
                     m_FrontalEdFrameWithContour = VentricleImageAreaControl.FrontalEDViewport.TimeFrameNumber;
                     VentricleImageAreaControl.FrontalEDViewport.ContourFrame = VentricleImageAreaControl.FrontalEDViewport.TimeFrameNumber;
-                    RedetectAutoContour(ProjectionType.FrontalED);
+                    RedetectAutoContour(ProjectionType.FrontalEd);
                 }
 
                 // The session entry is replaced whole on every availability change;
                 // ContourFrameNumber is -1 when the contour went away, and that -1 is then passed
                 // to the paired viewport by SetOtherProjectionFrame below.
-                XvaSession.SetProjectionData(ProjectionType.FrontalED, new ImageSetData()
+                XvaSession.SetProjectionData(ProjectionType.FrontalEd, new ImageSetData()
                 {
                     CountourAvailable = eventArgs.Available,
                     ImageSetId = FrontalEdImageSet.ImageSetID,
@@ -524,7 +524,7 @@ namespace ZalnoVex.Xva.UI
 
                 // Read back from the session instead of the event, so the paired viewport sees
                 // exactly the value just stored.
-                SetOtherProjectionFrame(ProjectionType.FrontalED, GetImageSetData(ProjectionType.FrontalED).ContourFrameNumber);
+                SetOtherProjectionFrame(ProjectionType.FrontalEd, GetImageSetData(ProjectionType.FrontalEd).ContourFrameNumber);
 
                 // Snapshots are queued at Render priority so they are taken after the new contour
                 // has been drawn; taken synchronously they could capture the old image. The two
@@ -534,7 +534,7 @@ namespace ZalnoVex.Xva.UI
                     GetViewportSnapshotAndUpdateAnalysisReportPages(true, true);
                 }));
 
-                RefreshContextMenu(ProjectionType.FrontalED);
+                RefreshContextMenu(ProjectionType.FrontalEd);
             }
             finally
             {
@@ -568,10 +568,10 @@ namespace ZalnoVex.Xva.UI
                 {
                     m_FrontalEsFrameWithContour = VentricleImageAreaControl.FrontalESViewport.TimeFrameNumber;
                     VentricleImageAreaControl.FrontalESViewport.ContourFrame = VentricleImageAreaControl.FrontalESViewport.TimeFrameNumber;
-                    RedetectAutoContour(ProjectionType.FrontalES);
+                    RedetectAutoContour(ProjectionType.FrontalEs);
                 }
 
-                XvaSession.SetProjectionData(ProjectionType.FrontalES, new ImageSetData()
+                XvaSession.SetProjectionData(ProjectionType.FrontalEs, new ImageSetData()
                 {
                     CountourAvailable = eventArgs.Available,
                     ImageSetId = FrontalEsImageSet.ImageSetID,
@@ -580,14 +580,14 @@ namespace ZalnoVex.Xva.UI
                     CurrentFrameNumber = VentricleImageAreaControl.FrontalESViewport.TimeFrameNumber
                 });
 
-                SetOtherProjectionFrame(ProjectionType.FrontalES, GetImageSetData(ProjectionType.FrontalES).ContourFrameNumber);
+                SetOtherProjectionFrame(ProjectionType.FrontalEs, GetImageSetData(ProjectionType.FrontalEs).ContourFrameNumber);
 
                 Dispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.Render, new Action(() =>
                 {
                     GetViewportSnapshotAndUpdateAnalysisReportPages(true, false);
                 }));
 
-                RefreshContextMenu(ProjectionType.FrontalES);
+                RefreshContextMenu(ProjectionType.FrontalEs);
             }
             finally
             {
@@ -604,10 +604,10 @@ namespace ZalnoVex.Xva.UI
                 {
                     m_LateralEdFrameWithContour = VentricleImageAreaControl.LateralEDViewport.TimeFrameNumber;
                     VentricleImageAreaControl.LateralEDViewport.ContourFrame = VentricleImageAreaControl.LateralEDViewport.TimeFrameNumber;
-                    RedetectAutoContour(ProjectionType.LateralED);
+                    RedetectAutoContour(ProjectionType.LateralEd);
                 }
 
-                XvaSession.SetProjectionData(ProjectionType.LateralED, new ImageSetData()
+                XvaSession.SetProjectionData(ProjectionType.LateralEd, new ImageSetData()
                 {
                     CountourAvailable = eventArgs.Available,
                     ImageSetId = LateralEdImageSet.ImageSetID,
@@ -616,14 +616,14 @@ namespace ZalnoVex.Xva.UI
                     CurrentFrameNumber = VentricleImageAreaControl.LateralEDViewport.TimeFrameNumber
                 });
 
-                SetOtherProjectionFrame(ProjectionType.LateralED, GetImageSetData(ProjectionType.LateralED).ContourFrameNumber);
+                SetOtherProjectionFrame(ProjectionType.LateralEd, GetImageSetData(ProjectionType.LateralEd).ContourFrameNumber);
 
                 Dispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.Render, new Action(() =>
                 {
                     GetViewportSnapshotAndUpdateAnalysisReportPages(false, true);
                 }));
 
-                RefreshContextMenu(ProjectionType.LateralED);
+                RefreshContextMenu(ProjectionType.LateralEd);
             }
             finally
             {
@@ -640,10 +640,10 @@ namespace ZalnoVex.Xva.UI
                 {
                     m_LateralEsFrameWithContour = VentricleImageAreaControl.LateralESViewport.TimeFrameNumber;
                     VentricleImageAreaControl.LateralESViewport.ContourFrame = VentricleImageAreaControl.LateralESViewport.TimeFrameNumber;
-                    RedetectAutoContour(ProjectionType.LateralES);
+                    RedetectAutoContour(ProjectionType.LateralEs);
                 }
 
-                XvaSession.SetProjectionData(ProjectionType.LateralES, new ImageSetData()
+                XvaSession.SetProjectionData(ProjectionType.LateralEs, new ImageSetData()
                 {
                     CountourAvailable = eventArgs.Available,
                     ImageSetId = LateralEsImageSet.ImageSetID,
@@ -652,14 +652,14 @@ namespace ZalnoVex.Xva.UI
                     CurrentFrameNumber = VentricleImageAreaControl.LateralESViewport.TimeFrameNumber
                 });
 
-                SetOtherProjectionFrame(ProjectionType.LateralES, GetImageSetData(ProjectionType.LateralES).ContourFrameNumber);
+                SetOtherProjectionFrame(ProjectionType.LateralEs, GetImageSetData(ProjectionType.LateralEs).ContourFrameNumber);
 
                 Dispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.Render, new Action(() =>
                 {
                     GetViewportSnapshotAndUpdateAnalysisReportPages(false, false);
                 }));
 
-                RefreshContextMenu(ProjectionType.LateralES);
+                RefreshContextMenu(ProjectionType.LateralEs);
             }
             finally
             {
@@ -677,22 +677,22 @@ namespace ZalnoVex.Xva.UI
 
         private void FrontalEDViewportDefineEditOnContourDeleted(object sender, EventArgs eventArgs)
         {
-            HandleContourDeleted(ProjectionType.FrontalED);
+            HandleContourDeleted(ProjectionType.FrontalEd);
         }
 
         private void FrontalESViewportDefineEditOnContourDeleted(object sender, EventArgs eventArgs)
         {
-            HandleContourDeleted(ProjectionType.FrontalES);
+            HandleContourDeleted(ProjectionType.FrontalEs);
         }
 
         private void LateralEDViewportDefineEditOnContourDeleted(object sender, EventArgs eventArgs)
         {
-            HandleContourDeleted(ProjectionType.LateralED);
+            HandleContourDeleted(ProjectionType.LateralEd);
         }
 
         private void LateralESViewportDefineEditOnContourDeleted(object sender, EventArgs eventArgs)
         {
-            HandleContourDeleted(ProjectionType.LateralES);
+            HandleContourDeleted(ProjectionType.LateralEs);
         }
 
         private void HandleContourDeleted(ProjectionType type)

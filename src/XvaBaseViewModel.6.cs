@@ -100,10 +100,10 @@ namespace ZalnoVex.Xva.UI
         private bool ShouldRedetect(ProjectionType type)
         {
             // No redetection happens while a plane contour is already being redetected, or when
-            // this projection's detection type is anything other than Detect. The indexer requires
+            // this projection's detection type is anything other than Auto. The indexer requires
             // the projection to be a key of m_DetectionTypes.
             return !m_RedetectingPlaneContour &&
-                   m_DetectionTypes[type] == VentricleDetectionType.Detect;
+                   m_DetectionTypes[type] == VentricleDetectionType.Auto;
         }
         #endregion
 
@@ -262,15 +262,15 @@ namespace ZalnoVex.Xva.UI
                 {
                     var framesDic = new Dictionary<ProjectionType, IImageFrame>
                     {
-                        { ProjectionType.Edframe, imageSet.Frames[0]},
-                        { ProjectionType.Esframe, imageSet.Frames[1]}
+                        { ProjectionType.FrontalEd, imageSet.Frames[0]},
+                        { ProjectionType.FrontalEs, imageSet.Frames[1]}
                     };
                     result = XvaSession.AreFramesMarkable(framesDic, calibration);
                 }
                 else
                 {
                     // A single-frame set is probed as an ED frame only.
-                    result = XvaSession.IsFrameMarkable(imageSet.Frames[0], ProjectionType.Edframe, calibration);
+                    result = XvaSession.IsFrameMarkable(imageSet.Frames[0], ProjectionType.FrontalEd, calibration);
                 }
             }
             catch (AnalysisModuleException ex)
@@ -308,8 +308,8 @@ namespace ZalnoVex.Xva.UI
                     {
                         // Both ED and ES are confirmed before anything is placed, because a
                         // multiframe set fills both views of the plane.
-                        ConfirmSetImageSet(ProjectionType.Edframe);
-                        ConfirmSetImageSet(ProjectionType.Esframe);
+                        ConfirmSetImageSet(ProjectionType.FrontalEd);
+                        ConfirmSetImageSet(ProjectionType.FrontalEs);
 
                         // A confirmation may clear m_SetImageSets; returning here leaves the views
                         // untouched.
@@ -319,12 +319,12 @@ namespace ZalnoVex.Xva.UI
                         }
 
                         //If the image set cannot be moved from a back tab add normally otherwise go to the hidden tab.
-                        if (!MoveImageSet(imageSet, new List<ProjectionType> { ProjectionType.Edframe, ProjectionType.Esframe }))
+                        if (!MoveImageSet(imageSet, new List<ProjectionType> { ProjectionType.FrontalEd, ProjectionType.FrontalEs }))
                         {
-                            SetupImageSet(ProjectionType.Edframe, imageSet, false);
-                            SetupImageSet(ProjectionType.Esframe, imageSet, false);
+                            SetupImageSet(ProjectionType.FrontalEd, imageSet, false);
+                            SetupImageSet(ProjectionType.FrontalEs, imageSet, false);
                         }
-                        m_ViewportToSelect.Add(ProjectionType.Edframe);
+                        m_ViewportToSelect.Add(ProjectionType.FrontalEd);
 
                         // ED and ES frames are found automatically only once the set has finished
                         // loading.
@@ -342,8 +342,8 @@ namespace ZalnoVex.Xva.UI
                             return;
                         }
                         // Lateral ED just ED
-                        ConfirmSetImageSet(ProjectionType.Lateralzero);
-                        ConfirmSetImageSet(ProjectionType.Lateralninety);
+                        ConfirmSetImageSet(ProjectionType.LateralEd);
+                        ConfirmSetImageSet(ProjectionType.LateralEs);
 
                         if (!m_SetImageSets)
                         {
@@ -351,12 +351,12 @@ namespace ZalnoVex.Xva.UI
                         }
 
                         //If the image set cannot be moved from a back tab add normally.
-                        if (!MoveImageSet(imageSet, new List<ProjectionType> { ProjectionType.Lateralzero, ProjectionType.Lateralninety }))
+                        if (!MoveImageSet(imageSet, new List<ProjectionType> { ProjectionType.LateralEd, ProjectionType.LateralEs }))
                         {
-                            SetupImageSet(ProjectionType.Lateralzero, imageSet, false);
-                            SetupImageSet(ProjectionType.Lateralninety, imageSet, false);
+                            SetupImageSet(ProjectionType.LateralEd, imageSet, false);
+                            SetupImageSet(ProjectionType.LateralEs, imageSet, false);
                         }
-                        m_ViewportToSelect.Add(ProjectionType.Lateralzero);
+                        m_ViewportToSelect.Add(ProjectionType.LateralEd);
 
                         if (!imageSet.IsLoading)
                         {
@@ -383,18 +383,18 @@ namespace ZalnoVex.Xva.UI
                     // Frontal ED just check for ED
                     if (imageSetType == ImageSetOrientation.Frontal || imageSetType == ImageSetOrientation.Unknown)
                     {
-                        ConfirmSetImageSet(ProjectionType.Edframe);
-                        ConfirmSetImageSet(ProjectionType.Esframe);
+                        ConfirmSetImageSet(ProjectionType.FrontalEd);
+                        ConfirmSetImageSet(ProjectionType.FrontalEs);
 
                         if (!m_SetImageSets)
                         {
                             return;
                         }
                         //If the image set cannot be moved from a back tab add normally otherwise go to the hidden tab.
-                        if (!MoveImageSet(imageSet, new List<ProjectionType> { ProjectionType.Edframe, ProjectionType.Esframe }, false))
+                        if (!MoveImageSet(imageSet, new List<ProjectionType> { ProjectionType.FrontalEd, ProjectionType.FrontalEs }, false))
                         {
-                            SetupImageSet(ProjectionType.Edframe, imageSet, false);
-                            SetupImageSet(ProjectionType.Esframe, imageSet, false);
+                            SetupImageSet(ProjectionType.FrontalEd, imageSet, false);
+                            SetupImageSet(ProjectionType.FrontalEs, imageSet, false);
                         }
 
                         if (!imageSet.IsLoading)
@@ -405,8 +405,8 @@ namespace ZalnoVex.Xva.UI
                     else
                     {
                         // Lateral ED just ED
-                        ConfirmSetImageSet(ProjectionType.Lateralzero);
-                        ConfirmSetImageSet(ProjectionType.Lateralninety);
+                        ConfirmSetImageSet(ProjectionType.LateralEd);
+                        ConfirmSetImageSet(ProjectionType.LateralEs);
 
                         if (!m_SetImageSets)
                         {
@@ -414,10 +414,10 @@ namespace ZalnoVex.Xva.UI
                         }
 
                         //If the image set cannot be moved from a back tab add normally.
-                        if (!MoveImageSet(imageSet, new List<ProjectionType> { ProjectionType.Lateralzero, ProjectionType.Lateralninety }, false))
+                        if (!MoveImageSet(imageSet, new List<ProjectionType> { ProjectionType.LateralEd, ProjectionType.LateralEs }, false))
                         {
-                            SetupImageSet(ProjectionType.Lateralzero, imageSet, false);
-                            SetupImageSet(ProjectionType.Lateralninety, imageSet, false);
+                            SetupImageSet(ProjectionType.LateralEd, imageSet, false);
+                            SetupImageSet(ProjectionType.LateralEs, imageSet, false);
                         }
 
                         if (!imageSet.IsLoading)
@@ -455,7 +455,7 @@ namespace ZalnoVex.Xva.UI
                     // Frontal
                     if (orientation == ImageSetOrientation.Frontal || orientation == ImageSetOrientation.Unknown)
                     {
-                        ConfirmSetImageSet(ProjectionType.Edframe);
+                        ConfirmSetImageSet(ProjectionType.FrontalEd);
 
                         if (!m_SetImageSets)
                         {
@@ -465,12 +465,12 @@ namespace ZalnoVex.Xva.UI
                         //If the image set cannot be moved from a back tab add normally.
                         if (!MoveImageSet(imageSet, new List<ProjectionType> { projectionType }))
                         {
-                            SetupImageSet(ProjectionType.Edframe, imageSet);
+                            SetupImageSet(ProjectionType.FrontalEd, imageSet);
                         }
                     }
                     else
                     {
-                        ConfirmSetImageSet(ProjectionType.Lateralzero);
+                        ConfirmSetImageSet(ProjectionType.LateralEd);
 
                         if (!m_SetImageSets)
                         {
@@ -480,7 +480,7 @@ namespace ZalnoVex.Xva.UI
                         //If the image set cannot be moved from a back tab add normally.
                         if (!MoveImageSet(imageSet, new List<ProjectionType> { projectionType }))
                         {
-                            SetupImageSet(ProjectionType.Lateralzero, imageSet);
+                            SetupImageSet(ProjectionType.LateralEd, imageSet);
                         }
                     }
                 }
@@ -509,8 +509,8 @@ namespace ZalnoVex.Xva.UI
                 {
                     // Both frontal views are confirmed up front, even though the compatibility
                     // check below may place only one set.
-                    ConfirmSetImageSet(ProjectionType.Edframe);
-                    ConfirmSetImageSet(ProjectionType.Esframe);
+                    ConfirmSetImageSet(ProjectionType.FrontalEd);
+                    ConfirmSetImageSet(ProjectionType.FrontalEs);
                     if (!m_SetImageSets)
                     {
                         return;
@@ -520,19 +520,19 @@ namespace ZalnoVex.Xva.UI
                     if (!CompatibleImageSets(ImageSetList[index1], ImageSetList[index2]))
                     {
                         // Add only the first as ED
-                        AddSingleImageFrame(index1, ImageSetOrientation.Frontal, ProjectionType.Edframe);
+                        AddSingleImageFrame(index1, ImageSetOrientation.Frontal, ProjectionType.FrontalEd);
                     }
                     else
                     {
                         // Place one in ED and the other in ES
-                        AddSingleImageFrame(index1, ImageSetOrientation.Frontal, ProjectionType.Edframe);
-                        AddSingleImageFrame(index2, ImageSetOrientation.Frontal, ProjectionType.Esframe);
+                        AddSingleImageFrame(index1, ImageSetOrientation.Frontal, ProjectionType.FrontalEd);
+                        AddSingleImageFrame(index2, ImageSetOrientation.Frontal, ProjectionType.FrontalEs);
                     }
                 }
                 else if (firstOrientation == ImageSetOrientation.Lateral)
                 {
-                    ConfirmSetImageSet(ProjectionType.Lateralzero);
-                    ConfirmSetImageSet(ProjectionType.Lateralninety);
+                    ConfirmSetImageSet(ProjectionType.LateralEd);
+                    ConfirmSetImageSet(ProjectionType.LateralEs);
 
                     if (!m_SetImageSets)
                     {
@@ -543,13 +543,13 @@ namespace ZalnoVex.Xva.UI
                     if (!CompatibleImageSets(ImageSetList[index1], ImageSetList[index2]))
                     {
                         // Add only the first as Lateralzero
-                        AddSingleImageFrame(index1, ImageSetOrientation.Lateral, ProjectionType.Lateralzero);
+                        AddSingleImageFrame(index1, ImageSetOrientation.Lateral, ProjectionType.LateralEd);
                     }
                     else
                     {
                         // Place one in Lateralzero and the other in Lateralninety
-                        AddSingleImageFrame(index1, ImageSetOrientation.Lateral, ProjectionType.Lateralzero);
-                        AddSingleImageFrame(index2, ImageSetOrientation.Lateral, ProjectionType.Lateralninety);
+                        AddSingleImageFrame(index1, ImageSetOrientation.Lateral, ProjectionType.LateralEd);
+                        AddSingleImageFrame(index2, ImageSetOrientation.Lateral, ProjectionType.LateralEs);
                     }
                 }
                 else
@@ -585,8 +585,8 @@ namespace ZalnoVex.Xva.UI
                     {
                         // Without lateral, both sets go to the frontal plane as ED and ES,
                         // whatever orientation the known set has.
-                        firstIndexType = ProjectionType.Edframe;
-                        secondIndexType = ProjectionType.Esframe;
+                        firstIndexType = ProjectionType.FrontalEd;
+                        secondIndexType = ProjectionType.FrontalEs;
                     }
                 }
                 else
@@ -597,8 +597,8 @@ namespace ZalnoVex.Xva.UI
                     }
                     else
                     {
-                        firstIndexType = ProjectionType.Edframe;
-                        secondIndexType = ProjectionType.Esframe;
+                        firstIndexType = ProjectionType.FrontalEd;
+                        secondIndexType = ProjectionType.FrontalEs;
                     }
                 }
 
@@ -650,14 +650,14 @@ namespace ZalnoVex.Xva.UI
                     {
                         if (MultiFrame(i))
                         {
-                            SetupImageSet(ProjectionType.Edframe, ImageSetList[i]);
-                            SetupImageSet(ProjectionType.Esframe, ImageSetList[i]);
+                            SetupImageSet(ProjectionType.FrontalEd, ImageSetList[i]);
+                            SetupImageSet(ProjectionType.FrontalEs, ImageSetList[i]);
                             hasFrontalEd = true;
                             hasFrontalEs = true;
                         }
                         else
                         {
-                            SetupImageSet(ProjectionType.Edframe, ImageSetList[i]);
+                            SetupImageSet(ProjectionType.FrontalEd, ImageSetList[i]);
                             hasFrontalEd = true;
                         }
                     }
@@ -665,7 +665,7 @@ namespace ZalnoVex.Xva.UI
                     {
                         // A second frontal set fills ES even when it is a multiframe; only its use
                         // as ES matters here.
-                        SetupImageSet(ProjectionType.Esframe, ImageSetList[i]);
+                        SetupImageSet(ProjectionType.FrontalEs, ImageSetList[i]);
                         hasFrontalEs = true;
                     }
                     else
@@ -680,20 +680,20 @@ namespace ZalnoVex.Xva.UI
                     {
                         if (MultiFrame(i))
                         {
-                            SetupImageSet(ProjectionType.Lateralzero, ImageSetList[i]);
-                            SetupImageSet(ProjectionType.Lateralninety, ImageSetList[i]);
+                            SetupImageSet(ProjectionType.LateralEd, ImageSetList[i]);
+                            SetupImageSet(ProjectionType.LateralEs, ImageSetList[i]);
                             hasLateralEd = true;
                             hasLateralEs = true;
                         }
                         else
                         {
-                            SetupImageSet(ProjectionType.Lateralzero, ImageSetList[i]);
+                            SetupImageSet(ProjectionType.LateralEd, ImageSetList[i]);
                             hasLateralEd = true;
                         }
                     }
                     else if (!hasLateralEs)
                     {
-                        SetupImageSet(ProjectionType.Lateralninety, ImageSetList[i]);
+                        SetupImageSet(ProjectionType.LateralEs, ImageSetList[i]);
                         hasLateralEs = true;
                     }
                     else
@@ -710,40 +710,40 @@ namespace ZalnoVex.Xva.UI
                 {
                     if (MultiFrame(i))
                     {
-                        SetupImageSet(ProjectionType.Edframe, ImageSetList[i]);
-                        SetupImageSet(ProjectionType.Esframe, ImageSetList[i]);
+                        SetupImageSet(ProjectionType.FrontalEd, ImageSetList[i]);
+                        SetupImageSet(ProjectionType.FrontalEs, ImageSetList[i]);
                         hasFrontalEd = true;
                         hasFrontalEs = true;
                     }
                     else
                     {
-                        SetupImageSet(ProjectionType.Edframe, ImageSetList[i]);
+                        SetupImageSet(ProjectionType.FrontalEd, ImageSetList[i]);
                         hasFrontalEd = true;
                     }
                 }
                 else if (!hasFrontalEs)
                 {
-                    SetupImageSet(ProjectionType.Esframe, ImageSetList[i]);
+                    SetupImageSet(ProjectionType.FrontalEs, ImageSetList[i]);
                     hasFrontalEs = true;
                 }
                 else if (!hasLateralEd)
                 {
                     if (MultiFrame(i))
                     {
-                        SetupImageSet(ProjectionType.Lateralzero, ImageSetList[i]);
-                        SetupImageSet(ProjectionType.Lateralninety, ImageSetList[i]);
+                        SetupImageSet(ProjectionType.LateralEd, ImageSetList[i]);
+                        SetupImageSet(ProjectionType.LateralEs, ImageSetList[i]);
                         hasLateralEd = true;
                         hasLateralEs = true;
                     }
                     else
                     {
-                        SetupImageSet(ProjectionType.Lateralzero, ImageSetList[i]);
+                        SetupImageSet(ProjectionType.LateralEd, ImageSetList[i]);
                         hasLateralEd = true;
                     }
                 }
                 else if (!hasLateralEs)
                 {
-                    SetupImageSet(ProjectionType.Lateralninety, ImageSetList[i]);
+                    SetupImageSet(ProjectionType.LateralEs, ImageSetList[i]);
                     hasLateralEs = true;
                 }
             }

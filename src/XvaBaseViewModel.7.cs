@@ -92,7 +92,7 @@ namespace ZalnoVex.Xva.UI
 
             // Any maximized viewport is restored first so the new image set is shown in the normal
             // layout.
-            SetViewportMaximizationState(ProjectionType.Unspecified, FullscreenState.Off);
+            SetViewportMaximizationState(ProjectionType.Unknown, FullscreenState.Off);
             // A contour made on the previous image set no longer applies, so contour availability
             // is reset before the new set is attached.
             WorkFlowControl.SetContourAvailability(type, false);
@@ -249,7 +249,7 @@ namespace ZalnoVex.Xva.UI
                 var from = fromList.FirstOrDefault();
                 var to = toList.FirstOrDefault();
                 if (from != to
-                    && to != ProjectionType.Unspecified)
+                    && to != ProjectionType.Unknown)
                 {
                     // Crossing planes means the calibration state has to follow the image set.
                     var doSwapCalStateInfo = (GetOrientation(from) != GetOrientation(to));
@@ -283,7 +283,7 @@ namespace ZalnoVex.Xva.UI
         private bool MoveImageSet(IImageSet imageSet, ProjectionType from, ProjectionType to, bool checkPairIntegrity = true, bool swapCalStateInfo = false)
         {
             if (IsViewportMaximized())
-                SetViewportMaximizationState(ProjectionType.Unspecified, FullscreenState.Off);
+                SetViewportMaximizationState(ProjectionType.Unknown, FullscreenState.Off);
 
             // Measurement frames are saved before the pair check, so they are kept even when the
             // move is then refused.
@@ -296,7 +296,7 @@ namespace ZalnoVex.Xva.UI
             // Only an automatic detection with an existing contour starts the moving-image-set
             // tracking. The manager is created lazily and reused.
             if (xvaDefineEdit != null
-                && xvaDefineEdit.XvaStateInfo.SelectedVentricleDetectionType == VentricleDetectionType.Automatic
+                && xvaDefineEdit.XvaStateInfo.SelectedVentricleDetectionType == VentricleDetectionType.Auto
                 && GetImageSetData(from).CountourAvailable)
             {
                 if (m_MoveImageSetParameters == null)
@@ -471,7 +471,7 @@ namespace ZalnoVex.Xva.UI
                 VentricleSettings,
                 GetFrame(CenterlineImageAreaControl.CenterlineViewport, true),
                 CenterlineImageAreaControl.CenterlineViewport.MeasDefineEdit,
-                m_IsLva, ProjectionType.Unspecified,
+                m_IsLva, ProjectionType.Unknown,
                 WorkFlowControl.FrontalCalibrationViewModel.CalStateInfo,
                 WorkFlowControl.LateralCalibrationViewModel.CalStateInfo,
                 viewport.InstanceId)
@@ -542,9 +542,9 @@ namespace ZalnoVex.Xva.UI
             }
         }
 
-        private void DeselectViewport(ProjectionType type = ProjectionType.Unspecified)
+        private void DeselectViewport(ProjectionType type = ProjectionType.Unknown)
         {
-            if (type == ProjectionType.Unspecified)
+            if (type == ProjectionType.Unknown)
             {
                 DeselectViewport(ProjectionType.FrontalEd);
                 DeselectViewport(ProjectionType.FrontalEs);

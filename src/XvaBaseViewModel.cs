@@ -48,7 +48,7 @@ namespace ZalnoVex.Xva.UI
         private Guid m_InitializedImageSetId = Guid.Empty;
 
         /// <summary>
-        /// None is kept next to the four real projections, so lookups by ProjectionType.None find
+        /// Unknown is kept next to the four real projections, so lookups by ProjectionType.Unknown find
         /// an entry.
         /// </summary>
         private Dictionary<ProjectionType, Boolean> m_AddedViewports = new Dictionary<ProjectionType, bool>
@@ -57,7 +57,7 @@ namespace ZalnoVex.Xva.UI
                                                                            {ProjectionType.FrontalEs, false},
                                                                            {ProjectionType.LateralEd, false},
                                                                            {ProjectionType.LateralEs, false},
-                                                                           {ProjectionType.None, false}
+                                                                           {ProjectionType.Unknown, false}
                                                                        };
         private readonly Marker m_CurrentMarker;
 
@@ -123,7 +123,7 @@ namespace ZalnoVex.Xva.UI
                                    {ProjectionType.FrontalEs, GetDefaultDetectionType()},
                                    {ProjectionType.LateralEd, GetDefaultDetectionType()},
                                    {ProjectionType.LateralEs, GetDefaultDetectionType()},
-                                   {ProjectionType.None, GetDefaultDetectionType()}
+                                   {ProjectionType.Unknown, GetDefaultDetectionType()}
                                };
 
             // Subscriptions to static events made here are removed again in Close.
@@ -258,13 +258,13 @@ namespace ZalnoVex.Xva.UI
             // since the viewport properties return null while AnalysisControl is null.
             CreateAnalysisControl();
 
-            CreateDefineEdits(ProjectionType.None);
+            CreateDefineEdits(ProjectionType.Unknown);
 
             SetEvents();
 
             // SetImages runs after SetEvents so the handlers are already attached when the images
             // are loaded into the viewports.
-            SetImages(null, ProjectionType.None);
+            SetImages(null, ProjectionType.Unknown);
 
             RegisterObserverToAdministrativeData();
 

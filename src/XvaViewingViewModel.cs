@@ -215,7 +215,7 @@ namespace ZalnoVex.Xva.UI
             // states after a projection switch.
             AttachCalStateInfoEvents(false);
 
-            m_ActiveCalStateInfo = m_ProjectionType == ProjectionType.LeftLat || m_ProjectionType == ProjectionType.RightLat ? m_LateralCalStateInfo : m_FrontalCalStateInfo;
+            m_ActiveCalStateInfo = m_ProjectionType == ProjectionType.LateralEd || m_ProjectionType == ProjectionType.LateralEs ? m_LateralCalStateInfo : m_FrontalCalStateInfo;
 
             AttachCalStateInfoEvents(true);
             CalStateInfoUpdated();

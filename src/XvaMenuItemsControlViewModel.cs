@@ -1,0 +1,6 @@
+namespace ZalnoVex.Xva.UI
+{
+    public class XvaMenuItemsControlViewModel
+    {
+    }
+}
