@@ -205,7 +205,7 @@ namespace ZalnoVex.Xva.UI {
 			// so that it does not cause misfunction that left some other viewport left blank
 			if (IsViewportMaximized(ProjectionType.Unknown)) {
 				m_MaximizedViewports = GetMaximizedViewports();
-				SetViewportMaximizationState(ProjectionType.Unknown, FullscreenState.BackToOverview);
+				SetViewportMaximizationState(ProjectionType.Unknown, FullscreenState.Normal);
 			}
 
 			// The pairs are (1,2) and (3,4). The image sets, contour frames, initialized flags,

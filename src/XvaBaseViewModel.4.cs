@@ -734,22 +734,22 @@ namespace ZalnoVex.Xva.UI
                 {
                     switch (projection)
                     {
-                        // Both frontal projections pass contourFrameIsSet true and both lateral
-                        // projections pass false. The isFrontalEd flag carries the ED/ES phase.
+                        // Both frontal projections pass isFrontal true and both lateral
+                        // projections pass false. The isEd flag carries the ED/ES phase.
                         case ProjectionType.FrontalEd:
-                            GetViewportSnapshotAndUpdateAnalysisReportPages(contourFrameIsSet: true, isFrontalEd: true);
+                            GetViewportSnapshotAndUpdateAnalysisReportPages(isFrontal: true, isEd: true);
                             break;
 
                         case ProjectionType.FrontalEs:
-                            GetViewportSnapshotAndUpdateAnalysisReportPages(contourFrameIsSet: true, isFrontalEd: false);
+                            GetViewportSnapshotAndUpdateAnalysisReportPages(isFrontal: true, isEd: false);
                             break;
 
                         case ProjectionType.LateralEd:
-                            GetViewportSnapshotAndUpdateAnalysisReportPages(contourFrameIsSet: false, isFrontalEd: true);
+                            GetViewportSnapshotAndUpdateAnalysisReportPages(isFrontal: false, isEd: true);
                             break;
 
                         case ProjectionType.LateralEs:
-                            GetViewportSnapshotAndUpdateAnalysisReportPages(contourFrameIsSet: false, isFrontalEd: false);
+                            GetViewportSnapshotAndUpdateAnalysisReportPages(isFrontal: false, isEd: false);
                             break;
                     }
                 }

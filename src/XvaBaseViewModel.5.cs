@@ -236,7 +236,7 @@ namespace ZalnoVex.Xva.UI
                 viewport.Selectable = true;
                 viewport.IsSelected = true;
             }
-            else if (viewport.FullScreenState == FullscreenState.Maximized)
+            else if (viewport.FullScreenState == FullscreenState.Maximize)
             {
                 viewport.Selectable = false;
             }

@@ -92,7 +92,7 @@ namespace ZalnoVex.Xva.UI
 
             // Any maximized viewport is restored first so the new image set is shown in the normal
             // layout.
-            SetViewportMaximizationState(ProjectionType.Unknown, FullscreenState.Off);
+            SetViewportMaximizationState(ProjectionType.Unknown, FullscreenState.Normal);
             // A contour made on the previous image set no longer applies, so contour availability
             // is reset before the new set is attached.
             WorkFlowControl.SetContourAvailability(type, false);
@@ -283,7 +283,7 @@ namespace ZalnoVex.Xva.UI
         private bool MoveImageSet(IImageSet imageSet, ProjectionType from, ProjectionType to, bool checkPairIntegrity = true, bool swapCalStateInfo = false)
         {
             if (IsViewportMaximized())
-                SetViewportMaximizationState(ProjectionType.Unknown, FullscreenState.Off);
+                SetViewportMaximizationState(ProjectionType.Unknown, FullscreenState.Normal);
 
             // Measurement frames are saved before the pair check, so they are kept even when the
             // move is then refused.
@@ -620,7 +620,7 @@ namespace ZalnoVex.Xva.UI
             var viewport = GetViewport(type);
             if (viewport != null)
             {
-                if (viewport.IsSelected || viewport.FullScreenState == FullscreenState.Max)
+                if (viewport.IsSelected || viewport.FullScreenState == FullscreenState.Maximize)
                     return viewport;
             }
             return null;

@@ -188,10 +188,9 @@ namespace ZalnoVex.Xva.UI
             var vntrDefineEdit = GetDefineEdit(ProjectionType.FrontalEd);
             if (vntrDefineEdit != null && vntrDefineEdit.ContourDrawingHelper != null)
             {
-                // contourEmpty holds the negation of IsEmpty, so it is true when the FrontalEd
-                // contour has content. Rendering below therefore needs an empty contour, or a
-                // missing define edit or helper.
-                contourEmpty = !vntrDefineEdit.ContourDrawingHelper.IsEmpty;
+                // contourEmpty follows IsEmpty, so rendering below needs a FrontalEd contour with
+                // content.
+                contourEmpty = vntrDefineEdit.ContourDrawingHelper.IsEmpty;
             }
 
             if (FrontalEdImageSet != null && GetImageSetData(ProjectionType.FrontalEd) != null

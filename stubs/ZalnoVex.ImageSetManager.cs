@@ -3,6 +3,11 @@ using System;
 
 namespace ZalnoVex.ImageSetManager
 {
+    /// <summary>
+    /// The platform's image set manager, named by the ImageSetMgr alias of XvaBaseViewModel.3.cs.
+    /// No file calls a member of it: the sets are fetched through
+    /// ZalnoVex.AnalysisApplication.ImageSet.ImageSetManager.
+    /// </summary>
     public class ImageSetMgr
     {
     }

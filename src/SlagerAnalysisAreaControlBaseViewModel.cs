@@ -1,0 +1,62 @@
+using System.Collections.Generic;
+using ZalnoVex.AnalysisApplication.Viewing;
+using ZalnoVex.Language.Properties;
+using ZalnoVex.Xva.Data;
+
+namespace ZalnoVex.Xva.UI
+{
+    /// <summary>
+    /// Base view model for the Slager tab of the left ventricle analysis; subclasses build the image
+    /// and graph view models in InitViewModels.
+    /// </summary>
+    public abstract class SlagerAnalysisAreaControlBaseViewModel : IXvaView
+    {
+        #region Constructor
+
+        protected SlagerAnalysisAreaControlBaseViewModel(IXvaSession xvaSession, VentricleSettings ventricleSettings)
+        {
+            // Runs before TabControls is set, so overrides must not rely on it.
+            InitViewModels(xvaSession, ventricleSettings);
+
+            this.TabControls = new List<VentricleTabViewModel>();
+        }
+
+        #endregion
+
+        protected abstract void InitViewModels(IXvaSession xvaSession, VentricleSettings ventricleSettings);
+
+        #region IView
+
+        /// <summary>
+        /// Hands the selected tab's parameter to the view.
+        /// </summary>
+        public abstract void UpdateState(object parameter);
+
+        public string Title
+        {
+            get
+            {
+                return Resources.LBL_SLAGER;
+            }
+        }
+
+        public SlagerImageAreaControlBaseViewModel SlagerImageAreaControl { get; protected set; }
+
+        public SlagerGraphAreaControlViewModel SlagerGraphAreaControl { get; protected set; }
+
+        /// <summary>
+        /// Null until a subclass has created the image area, or while that area has no viewport.
+        /// </summary>
+        public ViewportViewModel Viewport
+        {
+            get
+            {
+                return null != this.SlagerImageAreaControl ? this.SlagerImageAreaControl.SlagerViewport : null;
+            }
+        }
+
+        #endregion
+
+        public IList<VentricleTabViewModel> TabControls { get; set; }
+    }
+}
