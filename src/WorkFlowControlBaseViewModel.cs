@@ -706,12 +706,12 @@ namespace ZalnoVex.Xva.UI
         #region ICommand Actions
 
         /// <summary>
-        /// Writes only to XvaStateInfo. It bypasses SelectedVentricleDetectionType, so
-        /// m_SelectedVentricleDetectionType and its change notification are not updated.
+        /// Goes through SelectedVentricleDetectionType, so the backing field, XvaStateInfo and the
+        /// change notifications stay in step.
         /// </summary>
         private void SetVentricleDetectionTypeExecute(VentricleDetectionType detectionType)
         {
-            XvaStateInfo.SelectedVentricleDetectionType = detectionType;
+            SelectedVentricleDetectionType = detectionType;
         }
 
         private void DeleteLastExecute()

@@ -463,7 +463,7 @@ namespace ZalnoVex.Xva.UI
                         }
 
                         //If the image set cannot be moved from a back tab add normally.
-                        if (!MoveImageSet(imageSet, new List<ProjectionType> { projectionType }))
+                        if (!MoveImageSet(imageSet, new List<ProjectionType> { ProjectionType.FrontalEd }))
                         {
                             SetupImageSet(ProjectionType.FrontalEd, imageSet);
                         }
@@ -478,7 +478,7 @@ namespace ZalnoVex.Xva.UI
                         }
 
                         //If the image set cannot be moved from a back tab add normally.
-                        if (!MoveImageSet(imageSet, new List<ProjectionType> { projectionType }))
+                        if (!MoveImageSet(imageSet, new List<ProjectionType> { ProjectionType.LateralEd }))
                         {
                             SetupImageSet(ProjectionType.LateralEd, imageSet);
                         }

@@ -110,7 +110,7 @@ namespace ZalnoVex.Xva.UI.Tests
             Assert.False(workFlow.AreAnalysisCorrectionTypesEnabled);
             contour = true;
             Assert.True(workFlow.AreAnalysisCorrectionTypesEnabled);
-            workFlow.SelectedVentricleDetectionType = VentricleDetectionType.Area;
+            workFlow.SetVentricleDetectionTypeCommand.Execute(VentricleDetectionType.Area);
             Assert.False(workFlow.AreAnalysisCorrectionTypesEnabled);
         }
 
