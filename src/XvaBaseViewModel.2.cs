@@ -458,6 +458,7 @@ namespace ZalnoVex.Xva.UI {
 
 			if (VentricleImageAreaControl != null) {
 				VentricleImageAreaControl.PropertyChanged += VentricleImageAreaControlOnPropertyChanged;
+				VentricleImageAreaControl.IsLateralAvailable = IsLateralAvailable;
 			}
 
 			// These lines are outside the null check above. A null VentricleImageAreaControl would

@@ -29,7 +29,7 @@ namespace ZalnoVex.Xva.UI
         {
             var viewport = GetViewport(type);
             var markedFrame = XvaSession != null ? XvaSession.GetFrame(type) : null;
-            if (viewport != null && markedFrame != null && viewport.TimeFrameNumber != markedFrame.FrameNumber + 1)
+            if (m_AddedViewports[type] && viewport != null && markedFrame != null && viewport.TimeFrameNumber != markedFrame.FrameNumber + 1)
             {
                 viewport.TimeFrameNumber = markedFrame.FrameNumber + 1;
             }
