@@ -1,5 +1,4 @@
 // Stand-in for the maker's ZalnoVex.AnalysisApplication.BaseAnalysisModules namespace (plumbing of the analysis modules): only the members this library calls.
-using System.Runtime.CompilerServices;
 using ZalnoVex.AnalysisApplication.Examinations;
 
 namespace ZalnoVex.AnalysisApplication.BaseAnalysisModules
@@ -43,22 +42,13 @@ namespace ZalnoVex.AnalysisApplication.BaseAnalysisModules
     /// </summary>
     public static class BaseAnalysisModule
     {
-        private static readonly ConditionalWeakTable<object, ExaminationViewModel> s_Examinations = new ConditionalWeakTable<object, ExaminationViewModel>();
-
-        public static void RegisterExamination(object module, ExaminationViewModel examination)
-        {
-            s_Examinations.Remove(module);
-            s_Examinations.Add(module, examination);
-        }
-
         /// <summary>
-        /// The examination the module was registered with, or null.
+        /// The examination the module belongs to, or null. The host opens the examinations; none
+        /// is open in the stand-in.
         /// </summary>
         public static ExaminationViewModel GetExamination(object module)
         {
-            ExaminationViewModel examination;
-            s_Examinations.TryGetValue(module, out examination);
-            return examination;
+            return null;
         }
     }
 }

@@ -309,15 +309,13 @@ namespace ZalnoVex.AnalysisApplication.Common
     }
 
     /// <summary>
-    /// Application cursor: counts the loads in progress (the busy cursor shows while any runs)
-    /// and keeps the cursor last set. No screen cursor exists in this stand-in.
+    /// Application cursor: counts the loads in progress (the busy cursor shows while any runs).
+    /// No screen cursor exists in this stand-in.
     /// </summary>
     public static class CursorsManager
     {
         private static readonly object s_Lock = new object();
         private static int s_LoadingCount;
-
-        public static CursorTypes Cursor { get; private set; }
 
         /// <param name="showWaitCursor">Also sets the wait cursor.</param>
         public static void StartLoading(bool showWaitCursor)
@@ -325,10 +323,6 @@ namespace ZalnoVex.AnalysisApplication.Common
             lock (s_Lock)
             {
                 s_LoadingCount++;
-                if (showWaitCursor)
-                {
-                    Cursor = CursorTypes.Wait;
-                }
             }
         }
 
@@ -353,9 +347,11 @@ namespace ZalnoVex.AnalysisApplication.Common
             }
         }
 
+        /// <summary>
+        /// Sets the screen cursor, which the host owns.
+        /// </summary>
         public static void SetCursor(CursorTypes cursor)
         {
-            Cursor = cursor;
         }
     }
 

@@ -1,5 +1,4 @@
 // Stand-in for the maker's ZalnoVex.AnalysisApplication.DefineEditDrawing namespace (drawing of define-edits on viewports): only the members this library calls.
-using System;
 using ZalnoVex.AnalysisApplication.ImageSet;
 using ZalnoVex.AnalysisApplication.Viewing;
 
@@ -49,86 +48,37 @@ namespace ZalnoVex.AnalysisApplication.DefineEditDrawing
     }
 
     /// <summary>
-    /// Draws a define-edit's objects on its viewport and keeps the viewport's view state
-    /// (the stand-in viewport's only view state is its zoom). The drawing is the host's engine:
-    /// the stand-in keeps the contour it is given and draws nothing.
+    /// Draws a define-edit's objects on its viewport and keeps the viewport's view state. The
+    /// define-edit engine creates it when it attaches to a viewport, which no stand-in does: it
+    /// holds no viewport, contour or view state, and draws nothing.
     /// </summary>
     public class ContourDrawingHelper
     {
-        private double m_SavedZoomFactor;
-        private bool m_IsStateSaved;
-
-        public ContourDrawingHelper(ViewportViewModel viewport)
-        {
-            Viewport = viewport;
-            // The view state when the drawing is attached is the one ResetViewportState returns to.
-            SaveViewportState(true);
-        }
-
-        /// <summary>
-        /// The viewport drawn on.
-        /// </summary>
-        public ViewportViewModel Viewport { get; private set; }
-
-        /// <summary>
-        /// The contour drawn, set by the define-edit; null when none.
-        /// </summary>
-        public object Contour { get; set; }
-
         public bool IsEmpty
         {
-            get { return Contour == null; }
+            get { return true; }
         }
 
         public bool IsMainViewport(ViewportViewModel viewport)
         {
-            return ReferenceEquals(Viewport, viewport);
+            return false;
         }
 
-        /// <summary>
-        /// Keeps the viewport's current view state; without overwrite a state kept before stays.
-        /// </summary>
         public void SaveViewportState(bool overwrite)
         {
-            if (Viewport != null && (overwrite || !m_IsStateSaved))
-            {
-                m_SavedZoomFactor = Viewport.ZoomFactor;
-                m_IsStateSaved = true;
-            }
         }
 
-        /// <summary>
-        /// Puts the viewport back to the kept view state.
-        /// </summary>
         public void ResetViewportState()
         {
-            if (Viewport != null && m_IsStateSaved)
-            {
-                Viewport.ZoomFactor = m_SavedZoomFactor;
-            }
         }
 
         /// <summary>
-        /// The frame of the viewport's image set at the 1-based time frame number; the original
-        /// frame from the image set manager, or the one the image set holds now. Null when there is
-        /// no such frame.
+        /// The frame of the viewport's image set at the 1-based time frame number; null when there
+        /// is no such frame.
         /// </summary>
         public IImageFrame GetFrame(bool loadOriginalFrame, int timeFrameNumber)
         {
-            if (Viewport == null || Viewport.ImageSetId == Guid.Empty)
-            {
-                return null;
-            }
-
-            var manager = ZalnoVex.AnalysisApplication.ImageSet.ImageSetManager.Instance;
-            if (loadOriginalFrame)
-            {
-                return manager.GetFrameForImageSet(Viewport.ImageSetId, timeFrameNumber - 1);
-            }
-
-            var imageSet = manager.GetImageSet(Viewport.ImageSetId, false);
-            int index = timeFrameNumber - 1;
-            return imageSet != null && index >= 0 && index < imageSet.Frames.Count ? imageSet.Frames[index] : null;
+            return null;
         }
     }
 }

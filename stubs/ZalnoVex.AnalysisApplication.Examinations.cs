@@ -3,11 +3,6 @@ namespace ZalnoVex.AnalysisApplication.Examinations
 {
     public class Examination
     {
-        public Examination(string examinationId)
-        {
-            ExaminationId = examinationId;
-        }
-
         public string ExaminationId { get; private set; }
     }
 
@@ -16,11 +11,6 @@ namespace ZalnoVex.AnalysisApplication.Examinations
     /// </summary>
     public class ExaminationViewModel
     {
-        public ExaminationViewModel(Examination examination)
-        {
-            Examination = examination;
-        }
-
         public Examination Examination { get; private set; }
 
         /// <summary>

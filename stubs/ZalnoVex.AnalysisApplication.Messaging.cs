@@ -12,8 +12,8 @@ namespace ZalnoVex.AnalysisApplication.Messaging
     }
 
     /// <summary>
-    /// A message for the user: its text (a format taking MessageParameter when one is given), its
-    /// type and time, and the text written to the log.
+    /// A message for the user: its text, its type and time, and the text written to the log. The
+    /// parameter, examination and module only go to the host's message display.
     /// </summary>
     public class UserMessage
     {
@@ -25,20 +25,11 @@ namespace ZalnoVex.AnalysisApplication.Messaging
         public UserMessage(string messageText, string messageParameter, MessageType type, string examination, string moduleName)
         {
             MessageText = messageText;
-            MessageParameter = messageParameter;
             Type = type;
-            Examination = examination;
-            ModuleName = moduleName;
             Time = DateTime.Now;
         }
 
         public string MessageText { get; private set; }
-
-        public string MessageParameter { get; private set; }
-
-        public string Examination { get; private set; }
-
-        public string ModuleName { get; private set; }
 
         public MessageType Type { get; set; }
 

@@ -147,34 +147,16 @@ namespace ZalnoVex.AnalysisApplication.Settings
     }
 
     /// <summary>
-    /// Holds the application settings and the user interface language.
+    /// Holds the application settings and tells of language changes.
     /// </summary>
     public static class SettingsUtils
     {
-        private static string s_Language = string.Empty;
-
         public static ApplicationSettings Settings { get; } = new ApplicationSettings();
 
         /// <summary>
-        /// Raised when Language changes.
+        /// Raised when the host changes the user interface language.
         /// </summary>
         public static event EventHandler LanguageChanged;
-
-        /// <summary>
-        /// Culture name of the user interface language.
-        /// </summary>
-        public static string Language
-        {
-            get { return s_Language; }
-            set
-            {
-                if (s_Language != value)
-                {
-                    s_Language = value;
-                    LanguageChanged?.Invoke(null, EventArgs.Empty);
-                }
-            }
-        }
 
         /// <summary>
         /// True when the user may write the machine-wide settings (the common application data

@@ -15,7 +15,7 @@ namespace ZalnoVex.AnalysisApplication.UISnapshotTools
 
     /// <summary>
     /// A picture of a view. Rendering is the host's engine: the stand-in's views take snapshots
-    /// without an image.
+    /// without an image, and nothing here reads one.
     /// </summary>
     public class Snapshot
     {
@@ -23,13 +23,7 @@ namespace ZalnoVex.AnalysisApplication.UISnapshotTools
         /// <param name="isValid">True when the view was completely loaded when taken.</param>
         public Snapshot(object image, bool isValid)
         {
-            Image = image;
-            IsValid = isValid;
         }
-
-        public object Image { get; private set; }
-
-        public bool IsValid { get; private set; }
     }
 
     public class SnapshotTakenEventArgs : EventArgs

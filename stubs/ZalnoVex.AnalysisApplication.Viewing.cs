@@ -227,20 +227,6 @@ namespace ZalnoVex.AnalysisApplication.Viewing
             }
         }
 
-        /// <summary>
-        /// What the host does when thumbnails are dropped on a viewport: raises
-        /// ThumbnailDropping and, unless a handler cancelled, shows the first dropped set there.
-        /// </summary>
-        public void DropThumbnails(ViewportViewModel viewport, IList<ThumbnailViewModel> thumbnails)
-        {
-            var args = new ThumbnailDroppingEventArgs(viewport, thumbnails);
-            ThumbnailDropping?.Invoke(args);
-            if (!args.Cancel && thumbnails.Count > 0)
-            {
-                SetImageSetOnViewport(viewport, thumbnails[0].ImageSet);
-            }
-        }
-
         public override void ClearAllEventHandlers()
         {
             base.ClearAllEventHandlers();
@@ -267,7 +253,6 @@ namespace ZalnoVex.AnalysisApplication.Viewing
         private bool m_RelativeOverlayVisible;
         private bool m_LockRelativeOverlays;
         private bool m_ObjectsVisible = true;
-        private bool m_FixedOverlayVisible = true;
         private bool m_IsContextMenuShown;
         private float m_Brightness = 50f;
         private float m_Contrast = 50f;
@@ -400,15 +385,6 @@ namespace ZalnoVex.AnalysisApplication.Viewing
             set { Set(ref m_ObjectsVisible, value, "ObjectsVisible"); }
         }
 
-        /// <summary>
-        /// Whether the fixed overlays (image and patient texts) are shown.
-        /// </summary>
-        public bool FixedOverlayVisible
-        {
-            get { return m_FixedOverlayVisible; }
-            private set { Set(ref m_FixedOverlayVisible, value, "FixedOverlayVisible"); }
-        }
-
         public float Brightness
         {
             get { return m_Brightness; }
@@ -486,28 +462,27 @@ namespace ZalnoVex.AnalysisApplication.Viewing
             IsLooping = false;
         }
 
+        /// <summary>
+        /// Shows or hides the fixed overlays (image and patient texts); drawing them is the host's
+        /// renderer, which is not rebuilt.
+        /// </summary>
         public void ShowFixedOverlay(bool show)
         {
-            FixedOverlayVisible = show;
         }
 
         /// <summary>
-        /// Redraws the fixed overlays (they show the image set's meta data).
+        /// Redraws the fixed overlays (they show the image set's meta data): the host's renderer.
         /// </summary>
         public void RefreshFixedOverlay()
         {
-            RaisePropertyChanged("FixedOverlayVisible");
         }
 
         /// <summary>
-        /// Redraws the fixed overlays when the meta data of the image set shown has changed.
+        /// Redraws the fixed overlays when the meta data of the image set shown has changed: the
+        /// host's renderer.
         /// </summary>
         public void UpdateFixedOverlays(Guid imageSetId)
         {
-            if (imageSetId == ImageSetId)
-            {
-                RefreshFixedOverlay();
-            }
         }
 
         /// <summary>

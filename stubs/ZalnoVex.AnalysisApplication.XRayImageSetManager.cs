@@ -10,11 +10,6 @@ namespace ZalnoVex.AnalysisApplication.XRayImageSetManager
     /// </summary>
     public class ThumbnailViewModel
     {
-        public ThumbnailViewModel(Guid imageSet)
-        {
-            ImageSet = imageSet;
-        }
-
         /// <summary>
         /// Id of the image set shown.
         /// </summary>
@@ -26,12 +21,6 @@ namespace ZalnoVex.AnalysisApplication.XRayImageSetManager
     /// </summary>
     public class ThumbnailDroppingEventArgs : EventArgs
     {
-        public ThumbnailDroppingEventArgs(ViewportViewModel viewport, IList<ThumbnailViewModel> thumbnails)
-        {
-            Viewport = viewport;
-            Thumbnails = thumbnails;
-        }
-
         public ViewportViewModel Viewport { get; private set; }
 
         public IList<ThumbnailViewModel> Thumbnails { get; private set; }

@@ -32,15 +32,10 @@ namespace ZalnoVex.AnalysisApplication.XRayViewing.ResultsOverlay
         private bool m_IsChecked;
         private int m_Visibility;
 
+        /// <param name="fullscreenState">The state the button stands for.</param>
         public UtilityButtonViewModel(FullscreenState fullscreenState)
         {
-            FullscreenState = fullscreenState;
         }
-
-        /// <summary>
-        /// The state the button stands for.
-        /// </summary>
-        public FullscreenState FullscreenState { get; private set; }
 
         public ImageSource NormalImage
         {

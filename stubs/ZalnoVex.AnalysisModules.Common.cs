@@ -112,7 +112,7 @@ namespace ZalnoVex.AnalysisModules.Common
         {
             foreach (var messageKey in exception.Messages.ToList())
             {
-                messageSink.ShowMessage(new ModuleMessage(typeof(T), messageKey, location, examination, moduleName));
+                messageSink.ShowMessage(new ModuleMessage(messageKey, location, examination, moduleName));
             }
         }
     }
@@ -122,16 +122,14 @@ namespace ZalnoVex.AnalysisModules.Common
     /// </summary>
     public class ModuleMessage : EventArgs
     {
-        public ModuleMessage(Type source, string messageKey, string location, string examination, string moduleName)
+        public ModuleMessage(string messageKey, string location, string examination, string moduleName)
         {
-            Source = source;
             MessageKey = messageKey;
             Location = location;
             Examination = examination;
             ModuleName = moduleName;
         }
 
-        public Type Source { get; private set; }
         public string MessageKey { get; private set; }
         public string Location { get; private set; }
         public string Examination { get; private set; }
@@ -144,7 +142,7 @@ namespace ZalnoVex.AnalysisModules.Common
     public class ModuleQuestion : ModuleMessage
     {
         public ModuleQuestion(string messageKey, string location, string examination, string moduleName)
-            : base(typeof(MessageUtils), messageKey, location, examination, moduleName)
+            : base(messageKey, location, examination, moduleName)
         {
         }
 
@@ -152,8 +150,8 @@ namespace ZalnoVex.AnalysisModules.Common
     }
 
     /// <summary>
-    /// The message sink of the analysis modules: keeps every message it is handed, in order, and
-    /// raises MessageShown for each. Questions go to QuestionAsked, whose handler answers.
+    /// The message sink of the analysis modules: keeps every message it is handed, in order.
+    /// Questions go to QuestionAsked, whose handler answers.
     /// </summary>
     public class MessageUtils
     {
@@ -165,8 +163,6 @@ namespace ZalnoVex.AnalysisModules.Common
             get { return s_Instance; }
         }
 
-        public event EventHandler<ModuleMessage> MessageShown;
-
         public event EventHandler<ModuleQuestion> QuestionAsked;
 
         public IList<ModuleMessage> Messages
@@ -177,7 +173,6 @@ namespace ZalnoVex.AnalysisModules.Common
         public void ShowMessage(ModuleMessage message)
         {
             m_Messages.Add(message);
-            MessageShown?.Invoke(this, message);
         }
 
         /// <summary>

@@ -2,7 +2,8 @@
 namespace ZalnoVex.Graph.Primitives
 {
     /// <summary>
-    /// A graph colour as its four channels; free of WPF so graph settings load without PresentationCore.
+    /// A graph colour as its channels; free of WPF so graph settings load without PresentationCore.
+    /// The alpha channel only matters to the renderer, which is not rebuilt.
     /// </summary>
     public class Color
     {
@@ -11,7 +12,6 @@ namespace ZalnoVex.Graph.Primitives
             Red = red;
             Green = green;
             Blue = blue;
-            Alpha = alpha;
         }
 
         public Color(System.Drawing.Color color)
@@ -24,7 +24,5 @@ namespace ZalnoVex.Graph.Primitives
         public byte Green { get; }
 
         public byte Blue { get; }
-
-        public byte Alpha { get; }
     }
 }

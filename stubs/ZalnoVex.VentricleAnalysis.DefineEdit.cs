@@ -3,7 +3,6 @@ using System;
 using ZalnoVex.AnalysisApplication.Common;
 using ZalnoVex.AnalysisApplication.DefineEditDrawing;
 using ZalnoVex.AnalysisApplication.ImageSet;
-using ZalnoVex.AnalysisApplication.Viewing;
 using ZalnoVex.AnalysisModules.Common;
 using ZalnoVex.Xva.Data;
 
@@ -52,15 +51,14 @@ namespace ZalnoVex.VentricleAnalysis.DefineEdit
 
     /// <summary>
     /// The ventricle contour define/edit tool of one viewport. The drawing, detection, smoothing
-    /// and optimisation of contours are the maker's engine; this stand-in does none of them and
-    /// invents no contour. It keeps what it is given (session, settings, frame, measurement
-    /// define-edit, calibration states, state info, viewport, contour) and raises its events when
-    /// that state changes through its methods.
+    /// and optimisation of contours, the epicardial wall and the attaching to a viewport are the
+    /// maker's engine; this stand-in does none of them and holds no contour. It keeps what it is
+    /// given (session, settings, frame, measurement define-edit, calibration states, state info)
+    /// and offers its events to subscribers.
     /// </summary>
     public class VentricleAnalysisDefineEdit : XvaDefineEdit
     {
         private readonly IXvaSession m_Session;
-        private VentricleDetectionInput m_Contour;
 
         public VentricleAnalysisDefineEdit(IXvaSession session, VentricleSettings ventricleSettings, IImageFrame frame,
             ZalnoVex.MeasDefineEdit.MeasDefineEdit measDefineEdit, bool isLva, ProjectionType projectionType,
@@ -110,11 +108,6 @@ namespace ZalnoVex.VentricleAnalysis.DefineEdit
         /// </summary>
         public event EventHandler RightClickOccured;
 
-        /// <summary>
-        /// Raised (unless events are locked) when a present contour is replaced.
-        /// </summary>
-        public event EventHandler<CountourEditedEventArgs> ContourEdited;
-
         #endregion
 
         #region Properties
@@ -144,18 +137,13 @@ namespace ZalnoVex.VentricleAnalysis.DefineEdit
         public ZalnoVex.MeasDefineEdit.MeasDefineEdit MeasDefineEdit { get; private set; }
 
         /// <summary>
-        /// The viewport the define-edit is attached to, null while detached.
-        /// </summary>
-        public ViewportViewModel Viewport { get; private set; }
-
-        /// <summary>
-        /// The drawing helper of the attached viewport, null while detached.
+        /// The drawing helper of the attached viewport, null while detached (always, as attaching
+        /// is the engine's part).
         /// </summary>
         public ContourDrawingHelper ContourDrawingHelper { get; private set; }
 
         /// <summary>
-        /// When set, the define-edit raises no edit events (ContourEdited, ContourDeleted); in the
-        /// maker's engine it also takes no user input then.
+        /// When set, the maker's engine raises no edit events and takes no user input.
         /// </summary>
         public bool LockEvents { get; set; }
 
@@ -179,7 +167,7 @@ namespace ZalnoVex.VentricleAnalysis.DefineEdit
         public bool MeasObjectsVisible { get; private set; }
 
         /// <summary>
-        /// True while the contour held came from an automatic detection.
+        /// True while the contour came from an automatic detection, the engine's part.
         /// </summary>
         public bool AutoContourDetected { get; private set; }
 
@@ -193,22 +181,10 @@ namespace ZalnoVex.VentricleAnalysis.DefineEdit
         #region Viewport
 
         /// <summary>
-        /// Attaches the define-edit to its viewport (done by the view) and raises ViewportAttached.
-        /// </summary>
-        public void AttachViewport(ViewportViewModel viewport)
-        {
-            Viewport = viewport;
-            ContourDrawingHelper = new ContourDrawingHelper(viewport) { Contour = m_Contour };
-            ViewportAttached?.Invoke(this, new ViewportAttachedEventArgs());
-        }
-
-        /// <summary>
         /// Detaches from the viewport; on close the measurement define-edit is let go as well.
         /// </summary>
         public void DetachViewport(bool close)
         {
-            Viewport = null;
-            ContourDrawingHelper = null;
             if (close)
             {
                 MeasDefineEdit = null;
@@ -245,7 +221,6 @@ namespace ZalnoVex.VentricleAnalysis.DefineEdit
             ContourDeleted = null;
             GoToFrameWithContourEvent = null;
             RightClickOccured = null;
-            ContourEdited = null;
         }
 
         #endregion
@@ -313,74 +288,27 @@ namespace ZalnoVex.VentricleAnalysis.DefineEdit
         #region Contours
 
         /// <summary>
-        /// Gives the define-edit its contour on the current frame (drawn by the user or found by a
-        /// detection, both the engine's part); null removes it. A contour of one of the four
-        /// projections marks its frame in the session. Raises ContourAvailable when the
-        /// availability changes, ContourEdited (unless locked) when a present contour is replaced.
-        /// </summary>
-        public void SetContour(VentricleDetectionInput contour, bool autoDetected)
-        {
-            bool wasAvailable = m_Contour != null;
-            m_Contour = contour;
-            if (ContourDrawingHelper != null)
-            {
-                ContourDrawingHelper.Contour = contour;
-            }
-            AutoContourDetected = contour != null && autoDetected;
-            if (contour != null && ProjectionType != ProjectionType.Unknown)
-            {
-                m_Session.MarkFrame(ProjectionType, CurrentFrame);
-            }
-            if (wasAvailable != (contour != null))
-            {
-                ContourAvailable?.Invoke(this, new AvailableEventArgs(contour != null));
-            }
-            else if (contour != null && !LockEvents)
-            {
-                ContourEdited?.Invoke(this, new CountourEditedEventArgs());
-            }
-        }
-
-        /// <summary>
         /// Runs the automatic detection again on the current frame. Detection is the engine's part:
-        /// the stand-in finds nothing new and keeps the contour it holds. True when it holds one.
+        /// the stand-in finds no contour. True when the define-edit holds one afterwards.
         /// </summary>
         public bool RedetectContour()
         {
-            return m_Contour != null;
+            return false;
         }
 
         /// <summary>
-        /// Deletes the contour: ContourAvailable(false) and, unless locked, ContourDeleted are
-        /// raised when there was one.
+        /// Deletes the contour. The stand-in holds none, so there is nothing to delete.
         /// </summary>
         public void DeleteContour()
         {
-            if (m_Contour == null)
-            {
-                return;
-            }
-            SetContour(null, false);
-            if (!LockEvents)
-            {
-                ContourDeleted?.Invoke(this, EventArgs.Empty);
-            }
         }
 
         /// <summary>
-        /// Deletes the contour and/or the epicardial wall. The mode All also concerns calibration
-        /// and measurement objects, which belong to the engine and are not held here.
+        /// Deletes the contour and/or the epicardial wall (with the mode All also the calibration
+        /// and measurement objects). The stand-in holds none of them.
         /// </summary>
         public void DeleteContours(bool deleteContour, bool deleteEpicardialWall, AnalysisMode mode)
         {
-            if (deleteEpicardialWall)
-            {
-                RemoveEpicardialWall();
-            }
-            if (deleteContour)
-            {
-                DeleteContour();
-            }
         }
 
         /// <summary>
@@ -405,17 +333,11 @@ namespace ZalnoVex.VentricleAnalysis.DefineEdit
         }
 
         /// <summary>
-        /// Removes the epicardial wall; true (and EpicardialContourAvailable(false)) when there was one.
+        /// Removes the epicardial wall; true when there was one. The stand-in draws none.
         /// </summary>
         public bool RemoveEpicardialWall()
         {
-            if (!IsEpicardialWallAvailable)
-            {
-                return false;
-            }
-            IsEpicardialWallAvailable = false;
-            EpicardialContourAvailable?.Invoke(this, new AvailableEventArgs(false));
-            return true;
+            return false;
         }
 
         /// <summary>
@@ -448,16 +370,11 @@ namespace ZalnoVex.VentricleAnalysis.DefineEdit
 
         /// <summary>
         /// The frame of the plane's accepted calibration when it was made on this define-edit's
-        /// viewport (its 0-based FrameNumber); null otherwise or while detached.
+        /// viewport; null otherwise or while detached (always, as attaching is the engine's part).
         /// </summary>
         public IImageFrame GetCalibrationFrame()
         {
-            var calibration = PlaneCalStateInfo != null ? PlaneCalStateInfo.AcceptedCalibration : null;
-            if (calibration == null || calibration.ViewportInstanceId != ViewportInstanceId || ContourDrawingHelper == null)
-            {
-                return null;
-            }
-            return ContourDrawingHelper.GetFrame(false, calibration.FrameNumber + 1);
+            return null;
         }
 
         /// <summary>

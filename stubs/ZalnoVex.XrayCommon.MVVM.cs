@@ -140,12 +140,11 @@ namespace ZalnoVex.XrayCommon.MVVM
 
     /// <summary>
     /// Watches the PropertyChanged event of one source and runs the handlers registered for the
-    /// property that changed. The source holds the observer only weakly, so an observer that is no
-    /// longer referenced stops listening.
+    /// property that changed.
     /// </summary>
     public class PropertyObserver<TPropertySource> where TPropertySource : INotifyPropertyChanged
     {
-        private readonly WeakReference m_Source;
+        private readonly TPropertySource m_Source;
         private readonly Dictionary<string, Action<TPropertySource>> m_Handlers =
             new Dictionary<string, Action<TPropertySource>>();
 
@@ -155,9 +154,8 @@ namespace ZalnoVex.XrayCommon.MVVM
             {
                 throw new ArgumentNullException(nameof(propertySource));
             }
-            m_Source = new WeakReference(propertySource);
-            // The source's event keeps the listener alive; the listener reaches this observer weakly.
-            new Listener(this, propertySource);
+            m_Source = propertySource;
+            m_Source.PropertyChanged += (sender, e) => OnSourcePropertyChanged(e.PropertyName);
         }
 
         /// <summary>
@@ -179,23 +177,18 @@ namespace ZalnoVex.XrayCommon.MVVM
 
         private void OnSourcePropertyChanged(string propertyName)
         {
-            var source = m_Source.Target;
-            if (source == null)
-            {
-                return;
-            }
             if (string.IsNullOrEmpty(propertyName))
             {
                 foreach (var handler in new List<Action<TPropertySource>>(m_Handlers.Values))
                 {
-                    handler((TPropertySource)source);
+                    handler(m_Source);
                 }
                 return;
             }
             Action<TPropertySource> propertyHandler;
             if (m_Handlers.TryGetValue(propertyName, out propertyHandler))
             {
-                propertyHandler((TPropertySource)source);
+                propertyHandler(m_Source);
             }
         }
 
@@ -217,34 +210,6 @@ namespace ZalnoVex.XrayCommon.MVVM
                 throw new ArgumentException("The expression must name a property of the source.", nameof(expression));
             }
             return member.Member.Name;
-        }
-
-        /// <summary>
-        /// The object subscribed to the source. It holds the observer weakly and unsubscribes itself
-        /// once the observer is gone.
-        /// </summary>
-        private sealed class Listener
-        {
-            private readonly WeakReference m_Observer;
-            private readonly INotifyPropertyChanged m_Source;
-
-            public Listener(PropertyObserver<TPropertySource> observer, INotifyPropertyChanged source)
-            {
-                m_Observer = new WeakReference(observer);
-                m_Source = source;
-                m_Source.PropertyChanged += OnPropertyChanged;
-            }
-
-            private void OnPropertyChanged(object sender, PropertyChangedEventArgs e)
-            {
-                var observer = m_Observer.Target as PropertyObserver<TPropertySource>;
-                if (observer == null)
-                {
-                    m_Source.PropertyChanged -= OnPropertyChanged;
-                    return;
-                }
-                observer.OnSourcePropertyChanged(e.PropertyName);
-            }
         }
     }
 }
