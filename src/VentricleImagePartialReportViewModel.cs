@@ -19,10 +19,8 @@ namespace ZalnoVex.Xva.UI
         private readonly bool m_IsLateral;
 
         private VentricleOrientationResult m_AnalysisResult;
-        // Kept as object: a field of the WPF brush type would keep the view model from loading
-        // where PresentationCore is missing.
-        private object m_EdImage;
-        private object m_EsImage;
+        private ImageBrush m_EdImage;
+        private ImageBrush m_EsImage;
         private double m_EdImageWidth;
         private double m_EdImageHeight;
         private double m_EsImageWidth;
@@ -106,7 +104,7 @@ namespace ZalnoVex.Xva.UI
 
         public ImageBrush EdImage
         {
-            get { return (ImageBrush)m_EdImage; }
+            get { return m_EdImage; }
             set
             {
                 m_EdImage = value;
@@ -136,7 +134,7 @@ namespace ZalnoVex.Xva.UI
 
         public ImageBrush EsImage
         {
-            get { return (ImageBrush)m_EsImage; }
+            get { return m_EsImage; }
             set
             {
                 m_EsImage = value;

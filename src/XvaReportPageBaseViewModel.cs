@@ -24,9 +24,7 @@ namespace ZalnoVex.Xva.UI
         /// </summary>
         private readonly Dictionary<ProjectionType, ContrastBrightnessEffect> m_ContrastBrightnessPerProjection;
 
-        // Kept as object: a field of the WPF brush type would keep the page from loading where
-        // PresentationCore is missing.
-        private object m_FrontalEdImage;
+        private ImageBrush m_FrontalEdImage;
         private double m_FrontalEdImageWidth;
         private double m_FrontalEdImageHeight;
 
@@ -91,7 +89,7 @@ namespace ZalnoVex.Xva.UI
         /// </summary>
         public ImageBrush FrontalEdImage
         {
-            get { return (ImageBrush)m_FrontalEdImage; }
+            get { return m_FrontalEdImage; }
             set
             {
                 m_FrontalEdImage = value;
