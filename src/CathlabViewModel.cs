@@ -162,9 +162,9 @@ namespace ZalnoVex.Xva.UI
         {
             get
             {
-                // Returns null with no contours, so the view shows no regression method until
-                // contours exist.
-                if (!m_VentricleAnalysisResult.HasContours)
+                // Returns null with no result or no contours, so the view shows no regression
+                // method until contours exist.
+                if (m_VentricleAnalysisResult == null || !m_VentricleAnalysisResult.HasContours)
                 {
                     return null;
                 }
@@ -236,7 +236,13 @@ namespace ZalnoVex.Xva.UI
             }
 
             // Copies the stored value back so the bound field shows the clamped number, e.g. 400
-            // typed becomes 350.
+            // typed becomes 350. The setter skips an unchanged rate, so the change is announced
+            // here then, since the field still shows the typed text.
+            if (m_HeartRate == AdministrativeData.HeartRate)
+            {
+                RaisePropertyChanged("HeartRate");
+            }
+
             HeartRate = AdministrativeData.HeartRate;
         }
 

@@ -96,6 +96,7 @@ namespace ZalnoVex.Xva.UI.Tests
             var cathlab = new CathlabViewModel(session, new AdministrativeData());
             var raised = new List<string>();
             cathlab.PropertyChanged += (sender, e) => raised.Add(e.PropertyName);
+            Assert.Null(cathlab.AppliedRegressionMethod);
 
             session.VentricleAnalysisResult = new VentricleAnalysisResult { HasContours = false, RegressionMethodName = "Sianos" };
 
