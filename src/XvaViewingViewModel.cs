@@ -54,8 +54,8 @@ namespace ZalnoVex.Xva.UI
             m_PasteCalibrationCommand = new RelayCommand(PasteCalibrationFactorExecute);
 
             // Called before the viewport events are hooked, so no viewport exists yet and
-            // CalStateInfoUpdated returns early; menus are refreshed once the calibration state
-            // next changes.
+            // CalStateInfoUpdated returns early; menus are refreshed as viewports are added and
+            // when the calibration state changes.
             SetActiveCalStateInfo();
 
             ViewportAdded += OnViewportAddedEventHandler;
@@ -91,12 +91,14 @@ namespace ZalnoVex.Xva.UI
 
         /// <summary>
         /// Each added viewport gets its own menu instance, but only the first viewport's menu is
-        /// enabled or disabled later.
+        /// enabled or disabled, here from the calibration state as it is now and later on its
+        /// changes.
         /// </summary>
         private void OnViewportAddedEventHandler(ViewportViewModel viewport)
         {
             viewport.PropertyChanged += OnViewportPropertyChangedEventHandler;
             CreateContextMenuItems(viewport);
+            CalStateInfoUpdated();
         }
 
         private void OnRemovingViewportEventHandler(ViewportViewModel viewport)
@@ -106,9 +108,10 @@ namespace ZalnoVex.Xva.UI
             viewport.AttachedMenuItemsInsertTwo = null;
             viewport.PropertyChanged -= OnViewportPropertyChangedEventHandler;
 
-            // Removes the entry from the currently active state only; an entry stored under the
-            // other projection's state stays there.
-            m_ActiveCalStateInfo.RemoveViewportInfo(viewport.InstanceId);
+            // Removes the entry from both states, since one may have been stored under the other
+            // projection's state before the projection changed.
+            m_FrontalCalStateInfo.RemoveViewportInfo(viewport.InstanceId);
+            m_LateralCalStateInfo.RemoveViewportInfo(viewport.InstanceId);
         }
 
         /// <summary>
