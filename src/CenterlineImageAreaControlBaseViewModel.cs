@@ -57,10 +57,10 @@ namespace ZalnoVex.Xva.UI
                     // Adds each frontal image set once; Guid.Empty means no image set is loaded.
                     if (d.ImageSetId != System.Guid.Empty && !CenterlineViewingViewModel.ImageSets.Contains(d.ImageSetId))
                     {
-                        CenterlineViewingViewModel.AddImageSet(d.ImageSetId);
-                        // Subscribes after AddImageSet, so the handler only catches viewports
-                        // added later.
+                        // Subscribes before AddImageSet, so the handler catches the viewport that
+                        // AddImageSet creates.
                         CenterlineViewingViewModel.ViewportAdded += CenterlineViewingViewModelOnViewportAddedEventHandler;
+                        CenterlineViewingViewModel.AddImageSet(d.ImageSetId);
                     }
                 });
         }
