@@ -22,12 +22,12 @@ namespace ZalnoVex.Xva.UI
 
             ProjectionType type;
             // Projection and page are parsed from their text, so either enum values or matching
-            // strings can be bound. A null value throws here.
-            if (!Enum.TryParse(values[1].ToString(), out type))
+            // strings can be bound. A null value does not parse.
+            if (!Enum.TryParse(values[1]?.ToString(), out type))
                 return DependencyProperty.UnsetValue;
 
             VentricleResultPage resultPage;
-            if (!Enum.TryParse(values[2].ToString(), out resultPage))
+            if (!Enum.TryParse(values[2]?.ToString(), out resultPage))
                 return DependencyProperty.UnsetValue;
 
             IMeasData measData = null;
