@@ -274,8 +274,12 @@ namespace ZalnoVex.Xva.UI
                 FrontalEDViewportDefineEdit = tempFrontalEDDefineEdit;
                 // Events on the restored editor stay locked while this viewport has no
                 // MeasDefineEdit. The check runs inside the queued action, so it uses the
-                // viewport's state at that time, not at the time of the call.
-                FrontalEDViewportDefineEdit.LockEvents = FrontalEDViewport.MeasDefineEdit == null;
+                // viewport's state at that time, not at the time of the call. An empty slot has
+                // no editor to lock.
+                if (FrontalEDViewportDefineEdit != null)
+                {
+                    FrontalEDViewportDefineEdit.LockEvents = FrontalEDViewport.MeasDefineEdit == null;
+                }
             }));
         }
 
@@ -290,7 +294,10 @@ namespace ZalnoVex.Xva.UI
             Dispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.Normal, (Action)(() =>
             {
                 FrontalESViewportDefineEdit = tempFrontalESDefineEdit;
-                FrontalESViewportDefineEdit.LockEvents = FrontalESViewport.MeasDefineEdit == null;
+                if (FrontalESViewportDefineEdit != null)
+                {
+                    FrontalESViewportDefineEdit.LockEvents = FrontalESViewport.MeasDefineEdit == null;
+                }
             }));
         }
 
