@@ -459,14 +459,11 @@ namespace ZalnoVex.Xva.UI {
 			if (VentricleImageAreaControl != null) {
 				VentricleImageAreaControl.PropertyChanged += VentricleImageAreaControlOnPropertyChanged;
 				VentricleImageAreaControl.IsLateralAvailable = IsLateralAvailable;
+				VentricleImageAreaControl.FrontalEDViewingViewModel.ViewportAdded += FrontalEDVentricleViewingViewModelOnViewportAddedEventHandler;
+				VentricleImageAreaControl.FrontalESViewingViewModel.ViewportAdded += FrontalESVentricleViewingViewModelOnViewportAddedEventHandler;
+				VentricleImageAreaControl.LateralEDViewingViewModel.ViewportAdded += LateralEDVentricleViewingViewModelOnViewportAddedEventHandler;
+				VentricleImageAreaControl.LateralESViewingViewModel.ViewportAdded += LateralESVentricleViewingViewModelOnViewportAddedEventHandler;
 			}
-
-			// These lines are outside the null check above. A null VentricleImageAreaControl would
-			// throw here.
-			VentricleImageAreaControl.FrontalEDViewingViewModel.ViewportAdded += FrontalEDVentricleViewingViewModelOnViewportAddedEventHandler;
-			VentricleImageAreaControl.FrontalESViewingViewModel.ViewportAdded += FrontalESVentricleViewingViewModelOnViewportAddedEventHandler;
-			VentricleImageAreaControl.LateralEDViewingViewModel.ViewportAdded += LateralEDVentricleViewingViewModelOnViewportAddedEventHandler;
-			VentricleImageAreaControl.LateralESViewingViewModel.ViewportAdded += LateralESVentricleViewingViewModelOnViewportAddedEventHandler;
 
 			if (CenterlineImageAreaControl != null) {
 				SetEventsOnCenterline();
