@@ -562,7 +562,7 @@ namespace ZalnoVex.Xva.UI
                 }
 
                 RefreshContextMenu(defineEdit, projection, viewport);
-                RefreshContextMenu(defineEdit, GetOtherPhaseInSamePlane(projection), viewport);
+                RefreshContextMenu(GetOtherPhaseInSamePlane(projection));
                 // The define edit is told the loop state and the frame it stopped on after both
                 // context menus have been refreshed.
                 defineEdit.SetLooping(viewport.IsLooping, viewport.TimeFrameNumber);
