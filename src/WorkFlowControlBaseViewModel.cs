@@ -57,7 +57,7 @@ namespace ZalnoVex.Xva.UI
             IsExportXmlButtonVisible = SettingsUtils.Settings.IsExportXmlButtonVisible;
 
             // Subscribing to settings events ties this instance to the shared settings objects.
-            // ClearAllEventHandlers clears m_VentricleSettings handlers but never detaches the
+            // ClearAllEventHandlers clears m_VentricleSettings handlers and detaches the
             // SettingsUtils.Settings.PropertyChanged handler.
             m_VentricleSettings.OnSettingsUpdated += OnSettingsUpdated;
 
@@ -198,6 +198,7 @@ namespace ZalnoVex.Xva.UI
             {
                 m_VentricleSettings.ClearAllEventHandlers();
             }
+            SettingsUtils.Settings.PropertyChanged -= SettingsSaveFormatPropertyChangedEventHandler;
             if(FrontalCalibrationViewModel != null)
             {
                 FrontalCalibrationViewModel.ClearAllEventHandlers();
