@@ -4,7 +4,7 @@ using System;
 namespace ZalnoVex.ImageSetManager
 {
     /// <summary>
-    /// The platform's image set manager, named by the ImageSetMgr alias of XvaBaseViewModel.3.cs.
+    /// The platform's image set manager, named by the ImageSetMgr alias of XvaBaseViewModel.DefineEditsAndReports.cs.
     /// No file calls a member of it: the sets are fetched through
     /// ZalnoVex.AnalysisApplication.ImageSet.ImageSetManager.
     /// </summary>
