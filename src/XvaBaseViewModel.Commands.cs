@@ -482,7 +482,7 @@ namespace ZalnoVex.Xva.UI {
 		private void SetEventsOnWorkflow() {
 			WorkFlowControl.XvaStateInfo.PropertyChanged += XvaStateInfoOnPropertyChanged;
 			WorkFlowControl.CloneAnalysis += WorkFlowControlOnCloneAnalysis;
-			WorkFlowControl.PropertyChanged += DisableSwapMouseEvent;
+			WorkFlowControl.PropertyChanged += WorkFlowControlOnAnalysisControlsEnabledChanged;
 		}
 
 		private void VentricleImageAreaControlOnPropertyChanged(object sender, PropertyChangedEventArgs propertyChangedEventArgs) {

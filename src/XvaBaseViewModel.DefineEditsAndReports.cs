@@ -251,7 +251,7 @@ namespace ZalnoVex.Xva.UI
         /// frame. This stops a snapshot from going into the report without the contour on it. A
         /// ContourFrame of 0 or -1 (cleared) always allows the update.
         /// </summary>
-        private bool UpdateReport(ViewportViewModel viewport)
+        private bool CanUpdateReport(ViewportViewModel viewport)
         {
             if (viewport.ContourFrame > 0 && viewport.TimeFrameNumber != viewport.ContourFrame)
                 return false;
@@ -275,7 +275,7 @@ namespace ZalnoVex.Xva.UI
                     if (isEd)
                     {
                         if (VentricleImageAreaControl != null && VentricleImageAreaControl.FrontalEDViewport != null
-                            && UpdateReport(VentricleImageAreaControl.FrontalEDViewport))
+                            && CanUpdateReport(VentricleImageAreaControl.FrontalEDViewport))
                         {
                             // The state has to be saved and reset before RetrieveLiveSnapshot, or
                             // the snapshot would capture the user's zoom.
@@ -286,7 +286,7 @@ namespace ZalnoVex.Xva.UI
                     else
                     {
                         if (VentricleImageAreaControl != null && VentricleImageAreaControl.FrontalESViewport != null
-                            && UpdateReport(VentricleImageAreaControl.FrontalESViewport))
+                            && CanUpdateReport(VentricleImageAreaControl.FrontalESViewport))
                         {
                             SaveViewportState(VentricleAnalysisAreaControl.VentricleImageAreaControl.FrontalESViewportDefineEdit, VentricleImageAreaControl.FrontalESViewport);
                             VentricleImageAreaControl.FrontalESViewport.RetrieveLiveSnapshot();
@@ -296,7 +296,7 @@ namespace ZalnoVex.Xva.UI
                 else if (isEd)
                 {
                     if (VentricleImageAreaControl != null && VentricleImageAreaControl.LateralEDViewport != null
-                        && UpdateReport(VentricleImageAreaControl.LateralEDViewport))
+                        && CanUpdateReport(VentricleImageAreaControl.LateralEDViewport))
                     {
                         SaveViewportState(VentricleAnalysisAreaControl.VentricleImageAreaControl.LateralEDViewportDefineEdit, VentricleImageAreaControl.LateralEDViewport);
                         VentricleImageAreaControl.LateralEDViewport.RetrieveLiveSnapshot();
@@ -305,7 +305,7 @@ namespace ZalnoVex.Xva.UI
                 else
                 {
                     if (VentricleImageAreaControl != null && VentricleImageAreaControl.LateralESViewport != null
-                        && UpdateReport(VentricleImageAreaControl.LateralESViewport))
+                        && CanUpdateReport(VentricleImageAreaControl.LateralESViewport))
                     {
                         SaveViewportState(VentricleAnalysisAreaControl.VentricleImageAreaControl.LateralESViewportDefineEdit, VentricleImageAreaControl.LateralESViewport);
                         VentricleImageAreaControl.LateralESViewport.RetrieveLiveSnapshot();
@@ -683,17 +683,17 @@ namespace ZalnoVex.Xva.UI
 
         private void RadialViewingViewModelOnViewportAddedEventHandler(ViewportViewModel viewport)
         {
-            viewport.SnapshotTakenEvent += ViewportOnSnapshotTakenEvent;
+            viewport.SnapshotTakenEvent += RadialViewportOnSnapshotTakenEvent;
         }
 
-        private void ViewportOnSnapshotTakenEvent(SnapshotTakenEventArgs args)
+        private void RadialViewportOnSnapshotTakenEvent(SnapshotTakenEventArgs args)
         {
             SnapshotAvailable(RadialAnalysisAreaControl, args.Snapshot, VentricleResultPage.RadialView);
         }
 
         private void RadialViewingViewModelOnRemovingViewportEventHandler(ViewportViewModel viewport)
         {
-            viewport.SnapshotTakenEvent -= ViewportOnSnapshotTakenEvent;
+            viewport.SnapshotTakenEvent -= RadialViewportOnSnapshotTakenEvent;
         }
 
         private void SetEventsOnRegional()

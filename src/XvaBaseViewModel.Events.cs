@@ -250,9 +250,9 @@ namespace ZalnoVex.Xva.UI
             var type = GetProjectionType(defineEdit);
             try
             {
-                if (m_MoveImageSetParameters != null && m_MoveImageSetParameters.Count > 0)
+                if (m_MovingImageSetManager != null && m_MovingImageSetManager.Count > 0)
                 {
-                    m_MoveImageSetParameters.Finish(RedetectContour(type));
+                    m_MovingImageSetManager.Finish(RedetectContour(type));
                 }
 
                 RestoreMeasurementFrames(type);
@@ -340,7 +340,7 @@ namespace ZalnoVex.Xva.UI
         /// While the analysis controls are disabled (e.g. during a calibration), swapping the planes
         /// is disabled in every viewport; it is enabled again with them.
         /// </summary>
-        private void DisableSwapMouseEvent(object sender, PropertyChangedEventArgs eventArgs)
+        private void WorkFlowControlOnAnalysisControlsEnabledChanged(object sender, PropertyChangedEventArgs eventArgs)
         {
             if (eventArgs.PropertyName != "AreAnalysisControlsEnabled" || WorkFlowControl == null)
             {

@@ -99,8 +99,8 @@ namespace ZalnoVex.Xva.UI
 
             ShowImageSetLocationWarnings(imageSet, type);
 
-            var vvViewModel = GetViewingViewModel(type);
-            if (vvViewModel != null)
+            var viewingViewModel = GetViewingViewModel(type);
+            if (viewingViewModel != null)
             {
                 // The viewport counts as uninitialized until the new image set has been loaded
                 // again.
@@ -119,7 +119,7 @@ namespace ZalnoVex.Xva.UI
                 // series.
                 XvaSession.RemoveAlreadyMarkedFrame(type);
                 SetImageSet(type, imageSet);
-                vvViewModel.SetImageSetOnViewport(viewport, imageSet.ImageSetID);
+                viewingViewModel.SetImageSetOnViewport(viewport, imageSet.ImageSetID);
             }
         }
 
@@ -133,9 +133,8 @@ namespace ZalnoVex.Xva.UI
             var compatible = true;
             // The casts of GeneralImageInfo below assume every XRayImageSet carries
             // XRayGeneralImageInfo.
-            if (newImageSet is XRayImageSet newTypedImageSet && existingImageSet is XRayImageSet existingTypedImageSet)
+            if (newImageSet is XRayImageSet && existingImageSet is XRayImageSet)
             {
-                var rotationWarning = false;
                 if (((XRayGeneralImageInfo)existingImageSet.GeneralImageInfo).Rotation != null && ((XRayGeneralImageInfo)newImageSet.GeneralImageInfo).Rotation != null && 
                     ((XRayGeneralImageInfo)existingImageSet.GeneralImageInfo).Rotation.Value != ((XRayGeneralImageInfo)newImageSet.GeneralImageInfo).Rotation.Value ||
                     ((XRayGeneralImageInfo)existingImageSet.GeneralImageInfo).Angulation != null && ((XRayGeneralImageInfo)newImageSet.GeneralImageInfo).Angulation != null && 
@@ -143,11 +142,8 @@ namespace ZalnoVex.Xva.UI
                     existingImageSet.GeneralImageInfo != null && newImageSet.GeneralImageInfo != null && existingImageSet.GeneralImageInfo.AspectRatio != newImageSet.GeneralImageInfo.AspectRatio)
                 {
                     compatible = false;
-                    rotationWarning = true;
-                }
-
-                if (rotationWarning)
                     HandleException(Guid.Empty, "ErrorRotationMismatch", "ImageSetCompatibility");
+                }
             }
 
             return compatible;
@@ -299,9 +295,9 @@ namespace ZalnoVex.Xva.UI
                 && xvaDefineEdit.XvaStateInfo.SelectedVentricleDetectionType == VentricleDetectionType.Auto
                 && GetImageSetData(from).CountourAvailable)
             {
-                if (m_MoveImageSetParameters == null)
-                    m_MoveImageSetParameters = new MovingImageSetManager(XvaSession.LogHelper.Examination, XvaSession.LogHelper.ModuleName);
-                m_MoveImageSetParameters.Start();
+                if (m_MovingImageSetManager == null)
+                    m_MovingImageSetManager = new MovingImageSetManager(XvaSession.LogHelper.Examination, XvaSession.LogHelper.ModuleName);
+                m_MovingImageSetManager.Start();
             }
 
             SetImageSet(to, imageSet);
@@ -564,8 +560,7 @@ namespace ZalnoVex.Xva.UI
         /// </summary>
         private void WorkflowDetectionTypeChange()
         {
-            var selected = GetSelectedViewport();
-            var selectedType = GetProjectionType(selected);
+            var selectedType = GetProjectionType(GetSelectedViewport());
 
             if (IsFrontalSelected)
             {

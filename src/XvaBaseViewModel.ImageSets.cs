@@ -197,14 +197,14 @@ namespace ZalnoVex.Xva.UI
             else
             {
                 // Placement depends only on how many sets are left: one, two, or three and more.
-                var imageSetType = GetOrientation(0, null, true);
+                var firstOrientation = GetOrientation(0, null, true);
                 if (ImageSetList.Count == 1)
                 {
-                    AddSingleImageFrame(0, imageSetType, projectionType);
+                    AddSingleImageFrame(0, firstOrientation, projectionType);
                 }
                 else if (ImageSetList.Count == 2)
                 {
-                    AddDoubleImageFrame(0, 1, imageSetType, GetOrientation(1, null, true));
+                    AddDoubleImageFrame(0, 1, firstOrientation, GetOrientation(1, null, true));
                 }
                 else if (ImageSetList.Count > 2)
                 {
@@ -369,19 +369,19 @@ namespace ZalnoVex.Xva.UI
                 {
                     // The orientation comes from the requested projection, not from the image
                     // set's own orientation.
-                    var imageSetType = GetOrientation(projectionType);
+                    var projectionOrientation = GetOrientation(projectionType);
                     m_ViewportToSelect.Add(projectionType);
-                    var serverViewport = GetViewport(projectionType) as XRayViewportViewModel;
-                    if (serverViewport != null)
+                    var targetViewport = GetViewport(projectionType);
+                    if (targetViewport != null)
                     {
                         // The target viewport is deselected first; it is queued in
                         // m_ViewportToSelect to be selected again later.
-                        serverViewport.IsSelected = false;
+                        targetViewport.IsSelected = false;
                     }
 
 
                     // Frontal ED just check for ED
-                    if (imageSetType == ImageSetOrientation.Frontal || imageSetType == ImageSetOrientation.Unknown)
+                    if (projectionOrientation == ImageSetOrientation.Frontal || projectionOrientation == ImageSetOrientation.Unknown)
                     {
                         ConfirmSetImageSet(ProjectionType.FrontalEd);
                         ConfirmSetImageSet(ProjectionType.FrontalEs);
@@ -571,8 +571,8 @@ namespace ZalnoVex.Xva.UI
             else if ((firstOrientation == ImageSetOrientation.Unknown && secondOrientation != ImageSetOrientation.Unknown) ||
                      (firstOrientation != ImageSetOrientation.Unknown && secondOrientation == ImageSetOrientation.Unknown))
             {
-                var firstIndexType = ProjectionType.Unknown;
-                var secondIndexType = ProjectionType.Unknown;
+                var firstProjection = ProjectionType.Unknown;
+                var secondProjection = ProjectionType.Unknown;
                 if (firstOrientation == ImageSetOrientation.Unknown)
                 {
                     if (IsLateralAvailable)
@@ -585,8 +585,8 @@ namespace ZalnoVex.Xva.UI
                     {
                         // Without lateral, both sets go to the frontal plane as ED and ES,
                         // whatever orientation the known set has.
-                        firstIndexType = ProjectionType.FrontalEd;
-                        secondIndexType = ProjectionType.FrontalEs;
+                        firstProjection = ProjectionType.FrontalEd;
+                        secondProjection = ProjectionType.FrontalEs;
                     }
                 }
                 else
@@ -597,13 +597,13 @@ namespace ZalnoVex.Xva.UI
                     }
                     else
                     {
-                        firstIndexType = ProjectionType.FrontalEd;
-                        secondIndexType = ProjectionType.FrontalEs;
+                        firstProjection = ProjectionType.FrontalEd;
+                        secondProjection = ProjectionType.FrontalEs;
                     }
                 }
 
-                AddSingleImageFrame(index1, firstOrientation, firstIndexType);
-                AddSingleImageFrame(index2, secondOrientation, secondIndexType);
+                AddSingleImageFrame(index1, firstOrientation, firstProjection);
+                AddSingleImageFrame(index2, secondOrientation, secondProjection);
             }
             // Both are unknown, Place one in Frontal, the other in Lateral.
             else if (firstOrientation == ImageSetOrientation.Unknown &&
@@ -639,12 +639,12 @@ namespace ZalnoVex.Xva.UI
             // image sets with an unknown orientation are placed after the others
             for (var i = 0; i < ImageSetList.Count; i++)
             {
-                var imageSetType = GetOrientation(i);
-                if (imageSetType == ImageSetOrientation.Unknown)
+                var orientation = GetOrientation(i);
+                if (orientation == ImageSetOrientation.Unknown)
                 {
                     remainingList.Add(i);
                 }
-                else if (imageSetType == ImageSetOrientation.Frontal)
+                else if (orientation == ImageSetOrientation.Frontal)
                 {
                     if (!hasFrontalEd)
                     {
@@ -884,12 +884,9 @@ namespace ZalnoVex.Xva.UI
                 return true;
             }
 
-            var edXRayImageSet = edImageSet as XRayImageSet;
-            var esXRayImageSet = esImageSet as XRayImageSet;
-
             // Sets that are not X-ray sets count as not matching, but no message is raised for
             // them.
-            if (edXRayImageSet == null || esXRayImageSet == null)
+            if (!(edImageSet is XRayImageSet) || !(esImageSet is XRayImageSet))
             {
                 return false;
             }

@@ -59,7 +59,7 @@ namespace ZalnoVex.Xva.UI
         /// <param name='type'>Projection type of the define edit to refresh the context menu of</param>
         private void RefreshContextMenu(ProjectionType type = ProjectionType.Unknown)
         {
-            // None, which is also the default, refreshes all four projections.
+            // Unknown, which is also the default, refreshes all four projections.
             if (type == ProjectionType.Unknown)
             {
                 RefreshContextMenu(ProjectionType.FrontalEd);
@@ -88,7 +88,7 @@ namespace ZalnoVex.Xva.UI
         /// <param name="viewport">The corresponding viewport for the define edit</param>
         private void RefreshContextMenu(VentricleAnalysisDefineEdit defineEdit, ProjectionType projection, ViewportViewModel viewport)
         {
-            string epicardWallAvailable = Resources.LBL_EPICARD_WALL;
+            string epicardWall = Resources.LBL_EPICARD_WALL;
             string drawEpicardWall = Resources.LBL_DRAW_EPICARD_WALL;
             string removeEpicardWall = Resources.LBL_REMOVE_EPICARD_WALL;
             string smoothContour = Resources.LBL_SMOOTH_CONTOUR;
@@ -147,7 +147,7 @@ namespace ZalnoVex.Xva.UI
             {
                 if (isContourFrame && !isInRecalibrationMode && !viewportIsLoopButtonPressed)
                 {
-                    SetMenuEnabled(projection, epicardWallAvailable, true, Visibility.Visible);
+                    SetMenuEnabled(projection, epicardWall, true, Visibility.Visible);
                     // Draw and remove are mutually exclusive, depending on whether an epicardial
                     // wall already exists.
                     SetMenuEnabled(projection, drawEpicardWall, !defineEdit.IsEpicardialWallAvailable, Visibility.Visible);
@@ -155,12 +155,12 @@ namespace ZalnoVex.Xva.UI
                 }
                 else
                 {
-                    SetMenuEnabled(projection, epicardWallAvailable, false, Visibility.Visible);
+                    SetMenuEnabled(projection, epicardWall, false, Visibility.Visible);
                 }
             }
             else
             {
-                SetMenuEnabled(projection, epicardWallAvailable, false, Visibility.Visible);
+                SetMenuEnabled(projection, epicardWall, false, Visibility.Visible);
             }
         }
 
@@ -415,7 +415,7 @@ namespace ZalnoVex.Xva.UI
             }
 
             // A single set goes to the viewport it was dropped on. With several sets the
-            // projection stays None, so SetImages decides where each set goes.
+            // projection stays Unknown, so SetImages decides where each set goes.
             ProjectionType projection = ProjectionType.Unknown;
             if (sets.Count == 1)
             {
@@ -466,7 +466,7 @@ namespace ZalnoVex.Xva.UI
                     break;
             }
 
-            // For a projection without session data (for example None), nothing is stored.
+            // For a projection without session data (for example Unknown), nothing is stored.
             if (data != null)
             {
                 data.CurrentFrameNumber = curentFrameNumber;
@@ -506,7 +506,7 @@ namespace ZalnoVex.Xva.UI
                     isEd = false;
                     break;
 
-                // None, or any other projection value, leaves the menus untouched.
+                // Unknown, or any other projection value, leaves the menus untouched.
                 default:
                     return;
             }

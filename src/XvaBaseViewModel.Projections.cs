@@ -276,7 +276,7 @@ namespace ZalnoVex.Xva.UI
         /// The full screen state the image area keeps for the projection, which a new viewport of
         /// the projection takes over.
         /// </summary>
-        private FullscreenState GetFullscreenVisibility(ProjectionType type)
+        private FullscreenState GetFullscreenState(ProjectionType type)
         {
             switch (type)
             {
@@ -288,7 +288,7 @@ namespace ZalnoVex.Xva.UI
             }
         }
 
-        private void SetFullscreenVisibility(ProjectionType type, FullscreenState state)
+        private void SetFullscreenState(ProjectionType type, FullscreenState state)
         {
             switch (type)
             {

@@ -137,7 +137,7 @@ namespace ZalnoVex.Xva.UI
 
         private void ViewModelViewportAdded(ProjectionType type)
         {
-            // None maps to no viewport, so nothing is set up.
+            // Unknown maps to no viewport, so nothing is set up.
             if (type == ProjectionType.Unknown)
             {
                 return;
@@ -149,7 +149,7 @@ namespace ZalnoVex.Xva.UI
             {
                 viewport.Selectable = true;
 
-                viewport.FullScreenState = GetFullscreenVisibility(type);
+                viewport.FullScreenState = GetFullscreenState(type);
 
                 m_AddedViewports[type] = true;
 
@@ -179,14 +179,14 @@ namespace ZalnoVex.Xva.UI
 
                 viewport.RelativeOverlayVisible = true;
                 viewport.FullScreenButtonVisibility = Visibility.Visible;
-                var frontalProjection = GetOrientation(type) == ImageSetOrientation.Frontal;
-                // The default projection is the ED phase of the plane the viewport belongs to.
-                var defaultProye = frontalProjection ? type == ProjectionType.FrontalEd : type == ProjectionType.LateralEd;
-                var exm = BaseAnalysisModule.GetExamination(this);
+                var isFrontal = GetOrientation(type) == ImageSetOrientation.Frontal;
+                // Whether the viewport shows the ED phase of its plane.
+                var isEd = isFrontal ? type == ProjectionType.FrontalEd : type == ProjectionType.LateralEd;
+                var examination = BaseAnalysisModule.GetExamination(this);
                 // Paste is enabled only while the clipboard holds something for this examination.
-                if (exm != null && !ClipboardManager.IsEmpty(exm.Examination.ExaminationId))
+                if (examination != null && !ClipboardManager.IsEmpty(examination.Examination.ExaminationId))
                 {
-                    VentricleImageAreaControl.SetMenuEnabled(Resources.LBL_PASTE_CF, true, frontalProjection, defaultProye,
+                    VentricleImageAreaControl.SetMenuEnabled(Resources.LBL_PASTE_CF, true, isFrontal, isEd,
                          Visibility.Visible);
                 }
             }
@@ -224,7 +224,7 @@ namespace ZalnoVex.Xva.UI
 
             if (VentricleImageAreaControl != null)
             {
-                SetFullscreenVisibility(projection, viewport.FullScreenState);
+                SetFullscreenState(projection, viewport.FullScreenState);
             }
 
             // Full-screen and normal viewports stay selectable and become selected; a maximized
@@ -458,21 +458,21 @@ namespace ZalnoVex.Xva.UI
 
         private string GetRedetectMessage(ProjectionType type)
         {
-            var timeStage1 = "ES";
-            var timeStage2 = "ED";
+            var redetectedPhase = "ES";
+            var basePhase = "ED";
 
             // Matching is on the lowercased enum name, so "FrontalED" and "LateralED" both contain
             // "ed" while the ES names do not; renaming the enum values would change the message
             // key.
             if (type.ToString().ToLower().Contains("ed"))
             {
-                timeStage1 = "ED";
-                timeStage2 = "ES";
+                redetectedPhase = "ED";
+                basePhase = "ES";
             }
 
             // Yields keys such as "WarningEDRedetectBasedOnES", which are passed on as the message
             // rather than shown as literal text.
-            return string.Format("Warning{0}RedetectBasedOn{1}", timeStage1, timeStage2);
+            return string.Format("Warning{0}RedetectBasedOn{1}", redetectedPhase, basePhase);
         }
 
         private void RedetectAutoContour(ProjectionType type)

@@ -78,7 +78,7 @@ namespace ZalnoVex.Xva.UI
         private bool m_IsLateralInRecalibrateMode;
         private bool m_ImagesetMoving;
         private volatile bool m_SwapMessagesShown;
-        private MovingImageSetManager m_MoveImageSetParameters;
+        private MovingImageSetManager m_MovingImageSetManager;
         private PropertyObserver<IXvaSession> m_SessionObserver;
         protected string m_VolumeMethod;
         protected MessageHelper m_MessageHelper;
@@ -115,7 +115,7 @@ namespace ZalnoVex.Xva.UI
             m_IsLvaBiplaneLicenseAvailable = isLvaBiplaneLicenseAvailable;
             VentricleSettings = ventricleSettings;
             m_MessageHelper = new MessageHelper();
-            // The detection type of every projection, None included, starts from
+            // The detection type of every projection, Unknown included, starts from
             // GetDefaultDetectionType, which is called again for each entry.
             m_DetectionTypes = new Dictionary<ProjectionType, VentricleDetectionType>
                                {
@@ -185,12 +185,12 @@ namespace ZalnoVex.Xva.UI
             // With no FrontalEd define edit, contourEmpty stays true and the off-screen render is
             // skipped.
             bool contourEmpty = true;
-            var vntrDefineEdit = GetDefineEdit(ProjectionType.FrontalEd);
-            if (vntrDefineEdit != null && vntrDefineEdit.ContourDrawingHelper != null)
+            var frontalEdDefineEdit = GetDefineEdit(ProjectionType.FrontalEd);
+            if (frontalEdDefineEdit != null && frontalEdDefineEdit.ContourDrawingHelper != null)
             {
                 // contourEmpty follows IsEmpty, so rendering below needs a FrontalEd contour with
                 // content.
-                contourEmpty = vntrDefineEdit.ContourDrawingHelper.IsEmpty;
+                contourEmpty = frontalEdDefineEdit.ContourDrawingHelper.IsEmpty;
             }
 
             if (FrontalEdImageSet != null && GetImageSetData(ProjectionType.FrontalEd) != null
@@ -213,15 +213,15 @@ namespace ZalnoVex.Xva.UI
         {
             // TimeFrameNumber is 1-based while the frame index is 0-based, so frame 1 maps to
             // index 0.
-            int i = viewportViewModel.TimeFrameNumber - 1;
+            int frameIndex = viewportViewModel.TimeFrameNumber - 1;
             if (loadOriginalFrame)
             {
                 // When the original frame is requested it is loaded through the manager; otherwise
                 // it is read from the Frames list of the image set as it is held now.
-                return ZalnoVex.AnalysisApplication.ImageSet.ImageSetManager.Instance.GetFrameForImageSet(viewportViewModel.ImageSetId, i);
+                return ZalnoVex.AnalysisApplication.ImageSet.ImageSetManager.Instance.GetFrameForImageSet(viewportViewModel.ImageSetId, frameIndex);
             }
 
-            return ZalnoVex.AnalysisApplication.ImageSet.ImageSetManager.Instance.GetImageSet(viewportViewModel.ImageSetId, false).Frames[i];
+            return ZalnoVex.AnalysisApplication.ImageSet.ImageSetManager.Instance.GetImageSet(viewportViewModel.ImageSetId, false).Frames[frameIndex];
         }
 
         #region Command Handlers
@@ -347,7 +347,7 @@ namespace ZalnoVex.Xva.UI
             {
                 // The analysis info is cloned, changed and then passed back whole, so the
                 // session's current object is never edited in place.
-                var info = (VentricleAnalysisInfo)((AnalysisInfo)XvaSession.AnalysisInfo).Clone();
+                var info = (VentricleAnalysisInfo)XvaSession.AnalysisInfo.Clone();
 
                 info.FreeText = administrativeData.FreeText;
                 info.TrialName = administrativeData.TrialName;
@@ -501,7 +501,7 @@ namespace ZalnoVex.Xva.UI
             {
                 // Animation is stopped only in viewports that are looping; missing viewports are
                 // skipped.
-                if ((VentricleFrontalESViewportViewModel.IsLooping))
+                if (VentricleFrontalESViewportViewModel.IsLooping)
                 {
                     VentricleFrontalESViewportViewModel.StopAnimation();
                 }
@@ -509,7 +509,7 @@ namespace ZalnoVex.Xva.UI
 
             if (VentricleLateralESViewportViewModel != null)
             {
-                if ((VentricleLateralESViewportViewModel.IsLooping))
+                if (VentricleLateralESViewportViewModel.IsLooping)
                 {
                     VentricleLateralESViewportViewModel.StopAnimation();
                 }
@@ -517,7 +517,7 @@ namespace ZalnoVex.Xva.UI
 
             if (VentricleLateralEDViewportViewModel != null)
             {
-                if ((VentricleLateralEDViewportViewModel.IsLooping))
+                if (VentricleLateralEDViewportViewModel.IsLooping)
                 {
                     VentricleLateralEDViewportViewModel.StopAnimation();
                 }
@@ -546,12 +546,12 @@ namespace ZalnoVex.Xva.UI
 
             // Only one calibration contour per plane is discarded. When the ED define edit reports
             // true, the ES one is left as is.
-            bool isCalibrated = false;
+            bool calibrationContourDiscarded = false;
             if (VentricleImageAreaControl.FrontalEDViewportDefineEdit != null)
             {
-                isCalibrated = VentricleImageAreaControl.FrontalEDViewportDefineEdit.DiscardCalibrationContour();
+                calibrationContourDiscarded = VentricleImageAreaControl.FrontalEDViewportDefineEdit.DiscardCalibrationContour();
             }
-            if (VentricleImageAreaControl.FrontalESViewportDefineEdit != null && !isCalibrated)
+            if (VentricleImageAreaControl.FrontalESViewportDefineEdit != null && !calibrationContourDiscarded)
             {
                 VentricleImageAreaControl.FrontalESViewportDefineEdit.DiscardCalibrationContour();
             }
@@ -572,12 +572,12 @@ namespace ZalnoVex.Xva.UI
 
             // The flag is reset so the frontal result does not decide whether the lateral ES
             // calibration contour is discarded.
-            isCalibrated = false;
+            calibrationContourDiscarded = false;
             if (VentricleImageAreaControl.LateralEDViewportDefineEdit != null)
             {
-                isCalibrated = VentricleImageAreaControl.LateralEDViewportDefineEdit.DiscardCalibrationContour();
+                calibrationContourDiscarded = VentricleImageAreaControl.LateralEDViewportDefineEdit.DiscardCalibrationContour();
             }
-            if (VentricleImageAreaControl.LateralESViewportDefineEdit != null && !isCalibrated)
+            if (VentricleImageAreaControl.LateralESViewportDefineEdit != null && !calibrationContourDiscarded)
             {
                 VentricleImageAreaControl.LateralESViewportDefineEdit.DiscardCalibrationContour();
             }
@@ -596,20 +596,20 @@ namespace ZalnoVex.Xva.UI
         #endregion Methods - AnalysisModule
         public void CloseAnalysis()
         {
-            var wfvm = WorkFlowControl;
+            var workFlowControl = WorkFlowControl;
 
             // Closing is deferred to the current dispatcher at background priority, so it runs
             // after the work now in progress. The workflow control is captured first because Close
             // later sets WorkFlowControl to null.
             Dispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() =>
             {
-                wfvm.CloseAnalysisCommand.Execute(null);
+                workFlowControl.CloseAnalysisCommand.Execute(null);
             }));
         }
 
         public void RefreshFixedOverlay()
         {
-            // Every ProjectionType value is visited, including None; GetViewport may return null
+            // Every ProjectionType value is visited, including Unknown; GetViewport may return null
             // for any of them.
             foreach (var projection in Enum.GetValues(typeof(ProjectionType)).Cast<ProjectionType>())
             {
@@ -623,7 +623,7 @@ namespace ZalnoVex.Xva.UI
 
         public bool IsImageSetInUse(Guid imagesetId)
         {
-            // The search also covers the None projection, so an image set held under None counts
+            // The search also covers the Unknown projection, so an image set held under Unknown counts
             // as in use.
             foreach (var projection in Enum.GetValues(typeof(ProjectionType)).Cast<ProjectionType>())
             {
