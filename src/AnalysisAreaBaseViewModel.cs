@@ -15,12 +15,12 @@ namespace ZalnoVex.Xva.UI
 					new PropertyObserver<ImageSetData>(xvaSession.FrontalEdData);
 				m_FrontalEsObserver =
 					new PropertyObserver<ImageSetData>(xvaSession.FrontalEsData);
-				m_FrontalObserver =
+				m_FrontalEdDataObserver =
 					new PropertyObserver<IXvaSession>(xvaSession);
-				m_LateralObserver =
+				m_FrontalEsDataObserver =
 					new PropertyObserver<IXvaSession>(xvaSession);
 
-				m_FrontalObserver.RegisterHandler(s => s.FrontalEdData,
+				m_FrontalEdDataObserver.RegisterHandler(s => s.FrontalEdData,
 				    s =>
 				    {
 				        // The ED data object was replaced, so observe the new instance; the
@@ -33,8 +33,7 @@ namespace ZalnoVex.Xva.UI
 				        // differ in contour availability from the old one.
 				        this.XvaSessionOnPropertyChanged();
 				    });
-				// Despite the field name, this observer tracks replacement of the frontal ES data.
-				m_LateralObserver.RegisterHandler(s => s.FrontalEsData,
+				m_FrontalEsDataObserver.RegisterHandler(s => s.FrontalEsData,
 				    s =>
 				    {
 				        m_FrontalEsObserver = new PropertyObserver<ImageSetData>(s.FrontalEsData);
@@ -166,8 +165,8 @@ namespace ZalnoVex.Xva.UI
 		private IXvaSession m_XvaSession;
 		private PropertyObserver<ImageSetData> m_FrontalEdObserver;
 		private PropertyObserver<ImageSetData> m_FrontalEsObserver;
-		private PropertyObserver<IXvaSession> m_FrontalObserver;
-		private PropertyObserver<IXvaSession> m_LateralObserver;
+		private PropertyObserver<IXvaSession> m_FrontalEdDataObserver;
+		private PropertyObserver<IXvaSession> m_FrontalEsDataObserver;
 		private bool m_IsActive;
 		private bool m_IsSelected;
 		private bool m_IsEnabled;

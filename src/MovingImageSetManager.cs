@@ -10,13 +10,13 @@ namespace ZalnoVex.Xva.UI
     /// </summary>
     public class MovingImageSetManager
     {
-        private string _mModuleName;
-        private string _mExaminationName;
+        private string m_ModuleName;
+        private string m_ExaminationName;
 
         public MovingImageSetManager(string examinationName, string moduleName)
         {
-            _mExaminationName = examinationName;
-            _mModuleName = moduleName;
+            m_ExaminationName = examinationName;
+            m_ModuleName = moduleName;
             Count = 0;
             Redected = false;
             FailedRedetect = false;
@@ -43,14 +43,14 @@ namespace ZalnoVex.Xva.UI
                 if (succes && !Redected)
                 {
                     Redected = true;
-                    AnalysisModuleExceptionHandler<MovingImageSetManager>.HandleException(new AnalysisModuleException(Resources.WARNING_REMARKED_AND_REDETECTED), "MoveImageSet", MessageUtils.Instance, _mExaminationName, _mModuleName);
+                    AnalysisModuleExceptionHandler<MovingImageSetManager>.HandleException(new AnalysisModuleException(Resources.WARNING_REMARKED_AND_REDETECTED), "MoveImageSet", MessageUtils.Instance, m_ExaminationName, m_ModuleName);
                 }
 
                 // Likewise, only the first lost contour in a batch is reported.
                 if (!succes && !FailedRedetect)
                 {
                     FailedRedetect = true;
-                    AnalysisModuleExceptionHandler<MovingImageSetManager>.HandleException(new AnalysisModuleException(Resources.WARNING_CONTOUR_LOST), "MoveImageSet", MessageUtils.Instance, _mExaminationName, _mModuleName);
+                    AnalysisModuleExceptionHandler<MovingImageSetManager>.HandleException(new AnalysisModuleException(Resources.WARNING_CONTOUR_LOST), "MoveImageSet", MessageUtils.Instance, m_ExaminationName, m_ModuleName);
                 }
                 // When the last move finishes the batch ends and both flags reset, so the next
                 // batch can warn again. Extra Finish calls are clamped to zero rather than leaving

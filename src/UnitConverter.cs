@@ -42,12 +42,12 @@ namespace ZalnoVex.Xva.UI
             }
 
 
-            double a, b;
+            double number, factor;
             // Scales a value, for example 0.5 with parameter 100 gives 50.0. A null value or
             // parameter throws; anything that does not parse is passed back unchanged.
-            if (double.TryParse(value.ToString(), out a) && double.TryParse(parameter.ToString(), out b))
+            if (double.TryParse(value.ToString(), out number) && double.TryParse(parameter.ToString(), out factor))
             {
-                return a * b;
+                return number * factor;
             }
             return value;
         }

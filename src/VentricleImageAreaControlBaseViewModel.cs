@@ -507,19 +507,19 @@ namespace ZalnoVex.Xva.UI
         {
             get
             {
-                return m_SelIndex;
+                return m_SelectedIndex;
             }
 
             set
             {
                 // A notification is raised only on a real change. The other setters in this class
                 // notify every time.
-                if (m_SelIndex == value)
+                if (m_SelectedIndex == value)
                 {
                     return;
                 }
 
-                m_SelIndex = value;
+                m_SelectedIndex = value;
                 RaisePropertyChanged("SelectedIndex");
             }
         }
@@ -656,11 +656,11 @@ namespace ZalnoVex.Xva.UI
         /// </summary>
         public void SwapProjections(ProjectionType projection1, ProjectionType projection2)
         {
-            var ovp1 = GetViewModel(projection1);
-            var ovp2 = GetViewModel(projection2);
+            var viewingViewModel1 = GetViewModel(projection1);
+            var viewingViewModel2 = GetViewModel(projection2);
 
-            SetViewModel(projection1, ovp2);
-            SetViewModel(projection2, ovp1);
+            SetViewModel(projection1, viewingViewModel2);
+            SetViewModel(projection2, viewingViewModel1);
 
             var de1 = GetDefineEdit(projection1);
             var de2 = GetDefineEdit(projection2);
@@ -698,14 +698,14 @@ namespace ZalnoVex.Xva.UI
         /// </summary>
         public void MoveProjection(ProjectionType from, ProjectionType to)
         {
-            var de1 = GetDefineEdit(from);
-            var de2 = GetDefineEdit(to);
+            var fromDefineEdit = GetDefineEdit(from);
+            var toDefineEdit = GetDefineEdit(to);
 
-            var vp1 = GetViewModel(from);
-            var vp2 = GetViewModel(to);
+            var fromViewingViewModel = GetViewModel(from);
+            var toViewingViewModel = GetViewModel(to);
 
-            SetViewModel(to, vp1);
-            SetViewModel(from, vp2);
+            SetViewModel(to, fromViewingViewModel);
+            SetViewModel(from, toViewingViewModel);
 
             // The moved image set has left the source slot, so its id is removed from the viewing
             // model that now sits in the source slot. GetViewportViewModel(from) has to resolve
@@ -713,22 +713,22 @@ namespace ZalnoVex.Xva.UI
             // SetViewModel calls, it removes from the wrong model.
             GetViewModel(from).RemoveImageSet(GetViewportViewModel(from).ImageSetId, false);
 
-            SetSilentDefineEdit(to, de1);
+            SetSilentDefineEdit(to, fromDefineEdit);
 
-            SetSilentDefineEdit(from, de2);
+            SetSilentDefineEdit(from, toDefineEdit);
 
-            if (de2 != null)
+            if (toDefineEdit != null)
             {
-                de2.XvaStateInfo.ProjectionType = from;
+                toDefineEdit.XvaStateInfo.ProjectionType = from;
                 // The editor that lands in the source slot has its ventricle contours deleted. The
                 // source slot keeps no analysis for the image that moved away.
-                de2.DeleteContours(true, true, AnalysisMode.VentricleContour);
+                toDefineEdit.DeleteContours(true, true, AnalysisMode.VentricleContour);
             }
 
-            if (de1 != null)
+            if (fromDefineEdit != null)
             {
-                de1.XvaStateInfo.ProjectionType = to;
-                de1.DetachViewport(false);
+                fromDefineEdit.XvaStateInfo.ProjectionType = to;
+                fromDefineEdit.DetachViewport(false);
             }
 
             // This uses the notifying setter, so the source slot ends with no editor at all. The
@@ -856,40 +856,40 @@ namespace ZalnoVex.Xva.UI
             }
         }
 
-        private void UpdateCalStateInfoViewportStateInfo(CalStateInfo csi, ViewportViewModel vpvm, VentricleAnalysis.DefineEdit.VentricleAnalysisDefineEdit ade)
+        private void UpdateCalStateInfoViewportStateInfo(CalStateInfo calStateInfo, ViewportViewModel viewport, VentricleAnalysis.DefineEdit.VentricleAnalysisDefineEdit defineEdit)
         {
-            if (vpvm == null)
+            if (viewport == null)
             {
                 return;
             }
 
-            ContourDrawingHelper cdh = null;
-            IImageFrame imgFrame = null;
-            if (ade != null)
+            ContourDrawingHelper contourDrawingHelper = null;
+            IImageFrame frame = null;
+            if (defineEdit != null)
             {
-                cdh = ade.ContourDrawingHelper;
+                contourDrawingHelper = defineEdit.ContourDrawingHelper;
             }
 
-            if (cdh != null)
+            if (contourDrawingHelper != null)
             {
                 // The frame is looked up only when an editor with a drawing helper exists.
                 // Otherwise CurrentFrame is stored as null.
-                imgFrame = cdh.GetFrame(false, vpvm.TimeFrameNumber);
+                frame = contourDrawingHelper.GetFrame(false, viewport.TimeFrameNumber);
             }
 
             // Only viewports that hold an image set are recorded. Empty slots add no entry, which
             // is what the count check below relies on.
-            if (vpvm.ImageSetId != Guid.Empty)
+            if (viewport.ImageSetId != Guid.Empty)
             {
                 // This uses Add, so two viewports with the same InstanceId in one CalStateInfo
                 // would throw. The per-plane dictionaries are cleared first to keep each refresh
                 // free of duplicates.
-                csi.ViewportStateInfo.Add(vpvm.InstanceId,
+                calStateInfo.ViewportStateInfo.Add(viewport.InstanceId,
                                  new CalViewportStateInfo
                                  {
-                                     CurrentFrame = imgFrame,
-                                     IsLooping = vpvm.IsLooping,
-                                     IsSelected = vpvm.IsSelected
+                                     CurrentFrame = frame,
+                                     IsLooping = viewport.IsLooping,
+                                     IsSelected = viewport.IsSelected
                                  });
             }
         }
@@ -946,7 +946,7 @@ namespace ZalnoVex.Xva.UI
 
         private VentricleAnalysisDefineEdit m_FrontalESViewportDefineEdit;
 
-        private int m_SelIndex;
+        private int m_SelectedIndex;
 
         private bool m_IsLateralAvailable;
 
