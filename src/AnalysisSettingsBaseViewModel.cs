@@ -794,11 +794,10 @@ namespace ZalnoVex.Xva.UI
             get
             {
                 List<string> calibrationMethodsNames = new List<string>();
-                foreach (var calibrationMethodString in Enum.GetValues(typeof(CalibrationMethods)))
+                foreach (CalibrationMethods calibrationMethod in Enum.GetValues(typeof(CalibrationMethods)))
                 {
                     calibrationMethodsNames.Add(
-                        CalibrationMethodConverters.ConvertCalibrationMethodsToString(
-                            (CalibrationMethods)calibrationMethodString));
+                        CalibrationMethodConverters.ConvertCalibrationMethodsToString(calibrationMethod));
                 }
 
                 return calibrationMethodsNames;

@@ -143,7 +143,7 @@ namespace ZalnoVex.Xva.UI
             get
             {
                 // The view uses only the first viewport; null when none has been added yet.
-                return this.CenterlineViewingViewModel.Viewports != null && this.CenterlineViewingViewModel.Viewports.Count > 0 ? (ViewportViewModel)this.CenterlineViewingViewModel.Viewports[0] : null;
+                return this.CenterlineViewingViewModel.Viewports != null && this.CenterlineViewingViewModel.Viewports.Count > 0 ? this.CenterlineViewingViewModel.Viewports[0] : null;
             }
         }
 

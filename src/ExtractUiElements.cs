@@ -36,8 +36,8 @@ namespace ZalnoVex.Xva.UI
 
             // Only left or right ventricle sessions are accepted; any other session, including
             // null, throws.
-            var isLva = (session as Lva.Integration.LvaSession) != null;
-            var isRva = (session as Rva.Integration.RvaSession) != null;
+            var isLva = session is Lva.Integration.LvaSession;
+            var isRva = session is Rva.Integration.RvaSession;
             if (!isLva && !isRva)
             {
                 throw new ArgumentNullException("session");
@@ -227,20 +227,20 @@ namespace ZalnoVex.Xva.UI
         /// The text block is measured and arranged right away so its actual size is known and it
         /// can be centred on the position. Unlike AddText, it does not skip empty or NaN positions.
         /// </summary>
-        private static TextBlock CreateIndicatorTextBlock(string textProx, System.Drawing.PointF position)
+        private static TextBlock CreateIndicatorTextBlock(string labelText, System.Drawing.PointF position)
         {
-            var text = new TextBlock
+            var textBlock = new TextBlock
             {
-                Text = textProx,
+                Text = labelText,
                 FontSize = 24,
             };
 
-            text.Measure(new Size(double.PositiveInfinity, double.PositiveInfinity));
-            text.Arrange(new Rect(text.DesiredSize));
+            textBlock.Measure(new Size(double.PositiveInfinity, double.PositiveInfinity));
+            textBlock.Arrange(new Rect(textBlock.DesiredSize));
 
-            Canvas.SetLeft(text, position.X - text.ActualWidth / 2);
-            Canvas.SetTop(text, position.Y - text.ActualHeight / 2);
-            return text;
+            Canvas.SetLeft(textBlock, position.X - textBlock.ActualWidth / 2);
+            Canvas.SetTop(textBlock, position.Y - textBlock.ActualHeight / 2);
+            return textBlock;
         }
 
         private static void AddLine(LineF line, ICollection<UIElement> elements)

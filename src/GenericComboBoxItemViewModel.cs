@@ -18,7 +18,7 @@ namespace ZalnoVex.Xva.UI
         public GenericComboBoxItemViewModel(string value)
         {
             Value = value;
-            DisplayText = (string)Language.Properties.Resources.ResourceManager.GetString(value.ToUpper());
+            DisplayText = Language.Properties.Resources.ResourceManager.GetString(value.ToUpper());
         }
 
         public GenericComboBoxItemViewModel(string value, string displayText)
@@ -38,7 +38,7 @@ namespace ZalnoVex.Xva.UI
         /// One shared, fixed list of instances, built once when the type is first used. The private
         /// constructor ensures no other instances exist.
         /// </summary>
-        static IndexMethodViewModel[] m_Types = new IndexMethodViewModel[]
+        static IndexMethodViewModel[] m_IndexMethods = new IndexMethodViewModel[]
                                                     {
                                                       new IndexMethodViewModel(IndexMethod.LAX),
                                                       new IndexMethodViewModel(IndexMethod.FS),
@@ -50,7 +50,7 @@ namespace ZalnoVex.Xva.UI
             Type = type;
             // The resource key is "LBL_" plus the upper-cased enum name. Example:
             // IndexMethod.HYBRID looks up "LBL_HYBRID".
-            DisplayText = (string)Language.Properties.Resources.ResourceManager.GetString("LBL_" + Type.ToString().ToUpper());
+            DisplayText = Language.Properties.Resources.ResourceManager.GetString("LBL_" + Type.ToString().ToUpper());
         }
 
         public IndexMethod Type
@@ -73,7 +73,7 @@ namespace ZalnoVex.Xva.UI
         {
             get
             {
-                return m_Types; 
+                return m_IndexMethods; 
             }
         }
 

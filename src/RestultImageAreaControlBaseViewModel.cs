@@ -35,7 +35,7 @@ namespace ZalnoVex.Xva.UI
         /// </summary>
         protected static ViewportViewModel GetResultViewport(ViewingViewModel viewingViewModel)
         {
-            return viewingViewModel.Viewports != null && viewingViewModel.Viewports.Count > 0 ? (ViewportViewModel)viewingViewModel.Viewports[0] : null;
+            return viewingViewModel.Viewports != null && viewingViewModel.Viewports.Count > 0 ? viewingViewModel.Viewports[0] : null;
         }
 
         /// <summary>
